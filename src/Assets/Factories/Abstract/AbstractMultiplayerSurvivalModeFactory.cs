@@ -1,0 +1,8 @@
+using Random = System.Random;
+
+public abstract class AbstractMultiplayerSurvivalModeFactory
+{
+    public AbstractMultiplayerSurvivalModeFactory() { }
+
+    public abstract SurvivalGameModeFactory Create();
+}

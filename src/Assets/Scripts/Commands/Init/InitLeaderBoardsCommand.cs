@@ -1,0 +1,18 @@
+public class InitLeaderBoardsCommand : AbstractCommand {
+	const int _LEADERBOARD_WRITE_LINE_COUNT = 1;
+	const int _LINES_PER_LEADERBOARD = 20;
+	const int _START_ELO_SCORE = 1000000;
+
+	public InitLeaderBoardsCommand () : base () {
+	}
+
+	override public void Execute () {
+		LeaderBoardManager leaderBoardManager = Singleton<LeaderBoardManager>.instance;
+
+		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 0, 0, hasSecondScoreType: true, secondIsFloat: false ) );
+		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 1, _START_ELO_SCORE, hasSecondScoreType: true, secondIsFloat: true ) );
+
+		OnScreenLog.Add ( "Leaderboards initialised" );
+		_CommandDone ( SUCCESS, null );
+	}
+}

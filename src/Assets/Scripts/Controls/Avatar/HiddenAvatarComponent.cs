@@ -1,0 +1,7 @@
+using UnityEngine;
+	
+public class HiddenAvatarComponent : AvatarComponent {
+	public HiddenAvatarComponent(GameObject skin) : base(skin) {
+		_skin.SetActive(false);
+	}
+}

@@ -1,0 +1,12 @@
+public struct GameModeMatchResultData
+{
+    public string id;
+    public float value;
+
+
+    public GameModeMatchResultData( string idIn, float valueIn )
+    {
+        id = idIn;
+        value = valueIn;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+using Vexe.Runtime;
+
+public class GameFinishRequestedController : AbstractStateController
+{
+	public GameFinishRequestedController()
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using DG.Tweening;
+
+using Vexe.Runtime;
+
+public class GameIntroController : AbstractStateController
+{
+	public GameIntroController()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class GameModeEndController : AbstractGameModeController
+{
+	public GameModeEndController()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class ProgressModel:AbstractGameDataModelFloat
+{
+	public ProgressModel()
+	{
+	}
+}

@@ -1,0 +1,4 @@
+public class DLCName
+{
+    public const string TEST_DLC = "TRICKYTOWERSPK01";
+}

@@ -1,0 +1,20 @@
+/// <summary>
+/// Represents one entry in a leaderboard.
+/// </summary>
+public class LeaderboardEntry : ILeaderBoardEntry
+{
+    public string userId { get; private set; }
+    public string name { get; private set; }
+    public float score { get; private set; }
+    public ulong time { get; private set; }
+    public int rank { get; private set; }
+
+    public LeaderboardEntry(string userIdIn, string nameIn, float scoreIn, ulong timeIn, int rankIn)
+    {
+        this.userId = userIdIn;
+        this.name = nameIn;
+        this.score = scoreIn;
+        this.time = timeIn;
+        this.rank = rankIn;
+    }
+}

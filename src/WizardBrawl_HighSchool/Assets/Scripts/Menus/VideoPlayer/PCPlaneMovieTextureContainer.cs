@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PCPlaneMovieTextureContainer : WBMonoBehaviour
+{
+    public MovieTexture[] movieTextures;
+    public AudioClip[] audioClips;
+}
