@@ -6,7 +6,7 @@ public class BrickLostEffectTrigger : AbstractEffectTriggerListener, IGamePlayCo
 
 	private Brick _placedBrick;
 
-	public BrickLostEffectTrigger(AbstractEffect[] effectsIn) : base(effectsIn)
+	public BrickLostEffectTrigger(params AbstractEffect[] effectsIn) : base(effectsIn)
 	{
 	}
 

@@ -8,6 +8,6 @@ public class InitSpellsCommand : AbstractCommand
 		new InitMultiPlayerSpellsCommand().Execute();
 		new InitSinglePlayerSpellsCommand().Execute();
 		
-		_CommandDone(Command.SUCCESS);
+		_CommandDone(AbstractCommand.SUCCESS);
 	}
 }

@@ -32,7 +32,7 @@ public class BeamSparkBehaviour : MonoBehaviour {
     private void _SpawnSpark() {
         if(Singleton<ResourceManager>.exists) {
             var spark = Singleton<ResourceManager>.instance.InstantiateByName("BEAM_SPARK", Vector3.zero, gameObject);
-            ZentaVel.SetLayerRecursively(spark, gameObject.layer, ZentaVel.LayerType.ANY);
+            WBTools.SetLayerRecursively(spark, gameObject.layer, WBTools.LayerType.ANY);
             spark.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, Random.Range(0f, 360f)));
             spark.transform.localScale = new Vector3(0.5f, 0, 1);
 

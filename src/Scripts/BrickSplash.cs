@@ -49,7 +49,7 @@ public class BrickSplash : AbstractBrickEffect, IForegroundLayerInjectable {
 			_brick.Die();
 			float yOffset = UnityEngine.Random.Range(0, _MAX_PARTICLE_OFFSET);
 			GameObject particle = Singleton<ResourceManager>.instance.InstantiateByName("SPLASH_PARTICLE", _brick.globalPosition - new Vector3(0, yOffset), null);
-			ZentaVel.SetLayerRecursively(particle, _layer, ZentaVel.LayerType.ANY);
+			WBTools.SetLayerRecursively(particle, _layer, WBTools.LayerType.ANY);
 			_splashAutoDestroy = particle.GetComponent<ParticleSystemAutoDestroy>();
 			_splashAutoDestroy.remove += _HandleParticleRemoved;
 

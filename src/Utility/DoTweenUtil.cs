@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 
-public class DoTweenUtil {
+public static class DoTweenUtil {
 
 	static Dictionary<object, List<DG.Tweening.Tween>> _activeTweens = new Dictionary<object, List<Tween>>();
 
@@ -24,14 +24,14 @@ public class DoTweenUtil {
 		}
 	}
 
-	public static void AddTween(object owner, Tween tween) {
+	public static void AddTween(this object owner, Tween tween) {
 		if (!_activeTweens.ContainsKey(owner)) {
 			_activeTweens[owner] = new List<Tween>();
 		}
 		_activeTweens[owner].Add(tween);
 	}
 
-	public static void CleanupTweens(object owner) {
+	public static void CleanupTweens(this object owner) {
 		if (_activeTweens.ContainsKey(owner)) {
 			foreach (Tween tween in _activeTweens[owner]) {
 				if (tween != null && tween.IsActive()) {

@@ -220,6 +220,26 @@ public class Tower : ICleanup, IFixedUpdatable, IUpdatable
 		return null;
 	}
 
+	public bool GetTowerRect(out Rect towerRect, float heightFromTop = float.MaxValue, bool includeFloor = true)
+	{
+		bool found = false;
+		bool success;
+		Vector2 minMaxX = new Vector2(float.MaxValue, float.MinValue);
+		if (includeFloor && _floor != null && _floor.hasGameObject)
+		{
+			minMaxX = _CheckMinMaxX(minMaxX, _floor, heightFromTop, out success);
+			found = found || success;
+		}
+		foreach (TowerPart part in _towerParts)
+		{
+			minMaxX = _CheckMinMaxX(minMaxX, part, heightFromTop, out success);
+			found = found || success;
+		}
+		float bottom = Mathf.Max(0f, height - heightFromTop);
+		towerRect = found ? new Rect(minMaxX.x, bottom, minMaxX.y - minMaxX.x, height - bottom) : new Rect(0f, bottom, 0f, height - bottom);
+		return found;
+	}
+
 	public List<TowerPart> GetPartsAboveTresshold(float y)
 	{
 		List<TowerPart> towerParts = new List<TowerPart>();

@@ -26,7 +26,7 @@ public class LightningLayer : BackgroundLayer {
 	private float _time;
 	private Renderer _lightningFlash;
 
-	public LightningLayer(string sortingLayer, Camera camera, float parallaxMultiplier) : base(sortingLayer, parallaxMultiplier) {
+	public LightningLayer(string sortingLayer, Camera camera, float parallaxMultiplier = 1.0f) : base(sortingLayer, parallaxMultiplier) {
 
 		_camera = camera;
 

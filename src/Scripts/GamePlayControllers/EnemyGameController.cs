@@ -20,7 +20,7 @@ public class EnemyGameController : AbstractGameController, ICurseSpawnerInjectab
     {
         this._gameWorldContainer.name = "GameWorld " + id;
 
-        DataModel spellsCastedDataModel = this._gameModel.GetDataModel( "HIGHEST_TOWER" );
+        IDataModel spellsCastedDataModel = this._gameModel.GetDataModel( "HIGHEST_TOWER" );
 
         if ( this._curseSpawner != null )
         {

@@ -358,7 +358,7 @@ public class LeaderboardGameModeSelectStateController : AbstractMenuStateControl
 
         if (value > 0 && actionId == _CONTINUE)
         {
-            new MusicStopEffect(instance: true).Start();
+            new MusicStopEffect(instantIn: true).Start();
             new AudioEffect("SURVIVAL_SFX_START_STINGER").Start();
             _LeaveState("GAME", _gameSetup);
         }

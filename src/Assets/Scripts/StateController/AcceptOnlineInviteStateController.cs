@@ -81,7 +81,7 @@ public class AcceptOnlineInviteStateController : AbstractBricksStateController
 			{
 				string text = controllerNames[i];
 				InputDevice deviceForControllerId = MonoBehaviourSingleton<ControllerManager>.instance.GetDeviceForControllerId(text);
-				if (deviceForControllerId == InputManager.ActiveDevice)
+				if (deviceForControllerId == InControl.InputManager.ActiveDevice)
 				{
 					flag = true;
 					gameSetupData.inputs = new string[]

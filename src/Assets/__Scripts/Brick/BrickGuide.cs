@@ -33,7 +33,7 @@ public class BrickGuide : ICleanup, IUpdatable
 
 		_guideObject = Singleton<ResourceManager>.instance.InstantiateByName("BRICK_GUIDE", Vector3.zero, guideContainer);
 		_guideObject.name = "BrickGuide";
-		ZentaVel.SetLayerRecursively(_guideObject, guideContainer.layer);
+		WBTools.SetLayerRecursively(_guideObject, guideContainer.layer);
 
 		var sprite = _guideObject.GetComponent<SpriteRenderer>().material;
         MaterialUtil.AddMaterial(this, sprite);

@@ -86,7 +86,7 @@ public abstract class AbstractHUD : ICleanup
 	
 	protected GameObject _GetSubSkin(string id)
 	{
-		var skin = ZentaVel.FindChildByName(_skin, id);
+		var skin = WBTools.FindChildByName(_skin, id);
 		if (skin == null)
 		{
 			throw new Exception("HUD skin doesn't contain element with id: " + id);

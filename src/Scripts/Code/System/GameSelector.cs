@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PowerTools;
 using System.Collections.Generic;
 using System.Linq;
-using DarkTonic.MasterAudio;
 
 public class GameTypeAndModeManager : Singleton<GameTypeAndModeManager>{
 

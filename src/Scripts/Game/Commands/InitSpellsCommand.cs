@@ -617,7 +617,7 @@ public abstract class AbstractInitSpellsCommand : AbstractCommand
 		#endregion
 		#endregion
 		
-		_CommandDone(Command.SUCCESS);
+		_CommandDone(AbstractCommand.SUCCESS);
 	}
 	#region --- HELPERS ---
 	private void _RegisterSpell(string spellName, string resourceName, AbstractEffect[] spellEffects, bool light = true)

@@ -1,4 +1,3 @@
-using QTools.Scene;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

@@ -18,12 +18,12 @@ public class RespawnTrailController : IUpdatable
         _currentBrick = currentBrick;
         _startPosition = brickLostPosition;
         _trailContainer = Singleton<ResourceManager>.instance.InstantiateByName("TRAIL", _startPosition, brickParent);
-        ZentaVel.SetLayerRecursively(_trailContainer, brickParent.layer, ZentaVel.LayerType.ANY);
+        WBTools.SetLayerRecursively(_trailContainer, brickParent.layer, WBTools.LayerType.ANY);
 
         _trailBehaviours = new List<RespawnTrailBehaviour>();
         for (int i = 0; i < 3; i++)
         {
-            _trailBehaviours.Add(ZentaVel.FindChildByName(_trailContainer, "Trail" + (i + 1)).GetComponent<RespawnTrailBehaviour>());
+            _trailBehaviours.Add(WBTools.FindChildByName(_trailContainer, "Trail" + (i + 1)).GetComponent<RespawnTrailBehaviour>());
             _trailBehaviours[i].effectTime = _TRAIL_TIME;
         }
 

@@ -241,7 +241,7 @@ public class NetManager : MonoBehaviourSingleton<NetManager> {
   public void StartHostMigration() {
     _CheckInit();
     //remove all host net players
-    List<NetPlayer> hostNetPlayers = _netConnectionManager.GetHostNetPlayers ();
+    NetPlayer[] hostNetPlayers = _netConnectionManager.GetHostNetPlayers ();
     foreach (NetPlayer netPlayer in hostNetPlayers) {
       Destroy (netPlayer.gameObject);
     }

@@ -14,7 +14,7 @@ public class TrailEffect : AbstractEffect
         _skin = skin;
 
         bool callComplete = true;
-        List<SpriteRenderer> subSpriteRenderers = ZentaVel.GetComponentsRecursively<SpriteRenderer>(_skin);
+        List<SpriteRenderer> subSpriteRenderers = WBTools.GetComponentsRecursively<SpriteRenderer>(_skin);
 
         foreach (SpriteRenderer spriteRenderer in subSpriteRenderers)
         {
@@ -39,7 +39,7 @@ public class TrailEffect : AbstractEffect
     {
         if (_skin != null)
         {
-            List<SpriteRenderer> subSpriteRenderers = ZentaVel.GetComponentsRecursively<SpriteRenderer>(_skin);
+            List<SpriteRenderer> subSpriteRenderers = WBTools.GetComponentsRecursively<SpriteRenderer>(_skin);
 
             foreach (SpriteRenderer spriteRenderer in subSpriteRenderers)
             {

@@ -2,7 +2,7 @@ using System;
 
 public class ShowPopupEffect : AbstractShowPopupEffect
 {
-	public ShowPopupEffect (Type popupType, object[] args)
+	public ShowPopupEffect (Type popupType, params object[] args)
 	{
 		_popupType = popupType;
 		_args = args;

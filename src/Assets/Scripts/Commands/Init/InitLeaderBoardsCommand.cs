@@ -9,8 +9,8 @@ public class InitLeaderBoardsCommand : AbstractCommand {
 	override public void Execute () {
 		LeaderBoardManager leaderBoardManager = Singleton<LeaderBoardManager>.instance;
 
-		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 0, 0, hasSecondScoreType: true, secondIsFloat: false ) );
-		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 1, _START_ELO_SCORE, hasSecondScoreType: true, secondIsFloat: true ) );
+		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 0, 0 ) );
+		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 1, _START_ELO_SCORE ) );
 
 		OnScreenLog.Add ( "Leaderboards initialised" );
 		_CommandDone ( SUCCESS, null );

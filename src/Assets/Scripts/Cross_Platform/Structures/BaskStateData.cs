@@ -1,5 +1,7 @@
 public class BaskStateData
 {
+	public enum WitchCurseSign { None = 0, Intentional = 1 }
+
 	public float[] towerValues;
 	public string[] winningControllerIds;
 

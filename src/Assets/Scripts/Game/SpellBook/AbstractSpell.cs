@@ -19,6 +19,8 @@ public abstract partial class AbstractSpell
         light = lightIn;
     }
 
+    protected abstract AbstractEffect[] _GetSpellEffects();
+
     protected virtual AbstractEffect[] _GetEffects()
     {
         List<AbstractEffect> combindedEffects = new List<AbstractEffect>();

@@ -12,7 +12,7 @@ public class HighscoreView : LabelViewInt
 		_highscore = highscore;
 		_highscore.valueChanged += new System.Action<int, int>(_HandleValueChanged);
 		
-		_highscoreMessage = ZentaVel.FindChildByName(_skin, "NewHighscore");
+		_highscoreMessage = WBTools.FindChildByName(_skin, "NewHighscore");
 		if (_highscoreMessage != null)
 		{
 			_highscoreMessage.SetActive(false);

@@ -11,7 +11,7 @@ public class LabelViewInt : AbstractDataModelView<int>
 	
 	public LabelViewInt(DataModelInt model, GameObject skin) : base(model, skin)
 	{
-		var text = ZentaVel.GetComponentsRecursively<TextMeshProUGUI>(skin);
+		var text = WBTools.GetComponentsRecursively<TextMeshProUGUI>(skin);
 		var label = new System.Collections.Generic.List<TextMeshProUGUI>();
 		foreach (var t in text)
 			if (t.gameObject.tag == "valueLabel")

@@ -12,7 +12,7 @@ public class NextBrickView : AbstractDataModelView<string>
 	
 	public NextBrickView(DataModelString model, GameObject skin) : base(model, skin)
 	{
-		_iconContainer = ZentaVel.FindChildByName(_skin, "IconContainer");
+		_iconContainer = WBTools.FindChildByName(_skin, "IconContainer");
 		
 		_dataModel = model;
 		_dataModel.valueChanged += new System.Action<string, string>(_HandleValueChanged);

@@ -29,7 +29,7 @@ public class PuzzleWizardHUD : AbstractWizardHUD, IBackgroundLayerInjectable, IG
 
 		_beam = Singleton<ResourceManager>.instance.InstantiateByName("BEAM_LANE_OVERLAY_1", new Vector3(_BEAM_LANE_X, 0, 0), _gameWorld);
 		_beam.transform.localScale = Vector3.zero;
-		ZentaVel.SetLayerRecursively(_beam, _backgroundLayer);
+		WBTools.SetLayerRecursively(_beam, _backgroundLayer);
 		
 		Update();
 	}

@@ -47,7 +47,7 @@ public class ControllerDebugger : MonoBehaviour {
         log += deviceLog + "\n";
       }
 
-      log = "(" + InputManager.Devices.Count + ") total, current setup:\n" + log;
+      log = "(" + InControl.InputManager.Devices.Count + ") total, current setup:\n" + log;
     }
 
     return log;

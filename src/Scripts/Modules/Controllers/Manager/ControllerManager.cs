@@ -51,13 +51,13 @@ public class ControllerManager : MonoBehaviourSingleton<ControllerManager> {
 
     _AddInitialDevices();
 
-    InputManager.OnDeviceAttached += _HandleDeviceAttached;
-    InputManager.OnDeviceDetached += _HandleDeviceDetached;
+    InControl.InputManager.OnDeviceAttached += _HandleDeviceAttached;
+    InControl.InputManager.OnDeviceDetached += _HandleDeviceDetached;
   }
 
   public override void Cleanup() {
-    InputManager.OnDeviceAttached -= _HandleDeviceAttached;
-    InputManager.OnDeviceDetached -= _HandleDeviceDetached;
+    InControl.InputManager.OnDeviceAttached -= _HandleDeviceAttached;
+    InControl.InputManager.OnDeviceDetached -= _HandleDeviceDetached;
 
     _CleanupDisconnectPopup();
   }
@@ -185,7 +185,7 @@ public class ControllerManager : MonoBehaviourSingleton<ControllerManager> {
   }
 
   private List<InputDevice> _GetAllDevicesSorted() {
-    List<InputDevice> allDevices = new List<InputDevice>(InputManager.Devices);
+    List<InputDevice> allDevices = new List<InputDevice>(InControl.InputManager.Devices);
 
     // Compute IDs based on Names
     Dictionary<string, int> ids = new Dictionary<string, int>();

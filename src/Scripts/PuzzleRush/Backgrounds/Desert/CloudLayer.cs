@@ -13,7 +13,7 @@ public class CloudLayer : BackgroundLayer
     private Camera _camera;
     private Color _tintColour;
 
-    public CloudLayer(string[] cloudNames, float minXSpeed, float maxXSpeed, float minYPos, float maxYPos, Camera camera, string sortingLayer, float parallaxMultiplier, Color tintColour)
+    public CloudLayer(string[] cloudNames, float minXSpeed, float maxXSpeed, float minYPos, float maxYPos, Camera camera, string sortingLayer, float parallaxMultiplier, Color? tintColour = null)
         : base(sortingLayer, parallaxMultiplier)
     {
         _minXSpeed = minXSpeed;
@@ -22,7 +22,7 @@ public class CloudLayer : BackgroundLayer
         _maxYPos = maxYPos;
         _clouds = new List<CloudBehaviour>();
         _camera = camera;
-        _tintColour = tintColour;
+        _tintColour = tintColour ?? Color.white;
 
         for (int i = 0; i < 3; i++)
         {

@@ -21,13 +21,17 @@ public abstract class AbstractGameBaskController : AbstractStateController, IBac
 	protected float _highestTowerValue;
 	private bool _hideHudOnFinish;
 	private bool _hasRoof;
+	protected bool _useBrickFlash;
+	protected bool _useRoofBounceBack;
 
 	private const float _ROOF_FAILED_OFFSET = -2; // Offset when the wizard didn't reach the top of the tower
 	private const float _WINNER_MESSAGE_TOWER_OFFSET = 10;
 	private const float _WINNER_MESSAGE_TOP_OFFSET = 4; // The offset of the WINNER text from the top of the camera
 
-	public AbstractGameBaskController(bool hideHudOnFinish = true, bool hasRoof = true)
+	public AbstractGameBaskController(bool hideHudOnFinish = true, bool hasRoof = true, bool useBrickFlash = false, bool useRoofBounceBack = false)
 	{
+		_useBrickFlash = useBrickFlash;
+		_useRoofBounceBack = useRoofBounceBack;
 		_effectRunner = new EffectRunner();
 		_hideHudOnFinish = hideHudOnFinish;
 		_hasRoof = hasRoof;

@@ -10,6 +10,10 @@ public class IntervalCurseSpawner: AbstractCurseSpawner {
 		_interval = interval;
 	}
 
+	public override void Cleanup() {
+		active = false;
+	}
+
 	public override void Update() {
 		_timeElapsed += Time.deltaTime;
 		if (_timeElapsed > _interval && active) {

@@ -127,7 +127,7 @@ public class GhostsBrickModifier : AbstractBrickModifier, IForegroundLayerInject
 			}
 
 			// Remove all placeholder sprite renderers
-			List<SpriteRenderer> components = ZentaVel.GetComponentsRecursively<SpriteRenderer>(ghostContainers);
+			List<SpriteRenderer> components = WBTools.GetComponentsRecursively<SpriteRenderer>(ghostContainers);
 			foreach (SpriteRenderer component in components)
 			{
 				GameObject.Destroy(component);

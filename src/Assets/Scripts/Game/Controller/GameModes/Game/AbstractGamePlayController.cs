@@ -1,8 +1,4 @@
 using System;
-using Vexe.Runtime;
-using Karma.Modifier;
-using Karma.Note;
-using Karma.Specs;
 using System.Collections.Generic;
 
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using Vexe.Runtime;
 
 public class AbstractRoofController : AbstractGamePlayController
 {
@@ -9,6 +8,8 @@ public class AbstractRoofController : AbstractGamePlayController
 	public event Action<float[]> roofFinish;
 	
 	protected AudioEffect _drumRollAudio;
+	protected bool _useBackgroundTimer;
+	protected bool _startAnimationAfterBackgroundTimer;
 
 	public bool hideHudOnFinish
 	{
@@ -16,8 +17,10 @@ public class AbstractRoofController : AbstractGamePlayController
 		private set;
 	}
 
-	public AbstractRoofController(bool hideHudOnFinishIn = true, bool cleanupMusicVolumeIn = true) : base(cleanupMusicVolumeIn)
+	public AbstractRoofController(bool hideHudOnFinishIn = true, bool cleanupMusicVolumeIn = true, bool useBackgroundTimer = false, bool startAnimationAfterBackgroundTimer = false) : base(cleanupMusicVolumeIn)
 	{
+		_useBackgroundTimer = useBackgroundTimer;
+		_startAnimationAfterBackgroundTimer = startAnimationAfterBackgroundTimer;
 		_enableGamePlayRule = false;
 		hideHudOnFinish = hideHudOnFinishIn;
 	}
@@ -41,7 +44,7 @@ public class AbstractRoofController : AbstractGamePlayController
 		}
 	}
 	
-	protected void _OnRoofFinish(float[] towerValues)
+	protected void _OnRoofFinish(params float[] towerValues)
 	{
 		if(roofFinish != null)
 		{
@@ -51,7 +54,7 @@ public class AbstractRoofController : AbstractGamePlayController
 
 	protected void _OnRoofSpawned(Brick brick)
 	{
-		_drumRollAudio = new LocalAudioEffect("SFX_DRUM_ROLL", resetPosition: true, loop:true);
+		_drumRollAudio = new LocalAudioEffect("SFX_DRUM_ROLL", loop:true);
 		_drumRollAudio.Start();
 		
 		if(spawnRoof != null)

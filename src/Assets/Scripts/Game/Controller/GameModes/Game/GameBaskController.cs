@@ -1,6 +1,3 @@
-using Karma.Specs;
-using Karma.Note;
-using Vexe.Runtime;
 
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 
 
-using Vexe.Runtime;
-using Karma.Spells;
 
 /// <summary>
 /// Game finish controller.

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Vexe.Runtime;
 
 public class GameFinishRequestedController : AbstractStateController
 {

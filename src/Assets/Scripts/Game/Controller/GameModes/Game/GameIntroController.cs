@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 
-using Vexe.Runtime;
 
 public class GameIntroController : AbstractStateController
 {

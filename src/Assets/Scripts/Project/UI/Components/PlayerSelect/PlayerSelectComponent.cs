@@ -53,8 +53,8 @@ public class PlayerSelectComponent : ICleanup
     }
 
     ControllerManager.instance.devicesUpdated += _HandleControllersUpdated;
-    InputManager.OnDeviceAttached += _HandleInputDeviceChange;
-    InputManager.OnDeviceDetached += _HandleInputDeviceChange;
+    InControl.InputManager.OnDeviceAttached += _HandleInputDeviceChange;
+    InControl.InputManager.OnDeviceDetached += _HandleInputDeviceChange;
 
     _HandleInputDeviceChange( null );
   }
@@ -85,8 +85,8 @@ public class PlayerSelectComponent : ICleanup
     }
 
     ControllerManager.instance.devicesUpdated -= _HandleControllersUpdated;
-    InputManager.OnDeviceAttached -= _HandleInputDeviceChange;
-    InputManager.OnDeviceDetached -= _HandleInputDeviceChange;
+    InControl.InputManager.OnDeviceAttached -= _HandleInputDeviceChange;
+    InControl.InputManager.OnDeviceDetached -= _HandleInputDeviceChange;
   }
 
   public void SetupSlotStates( Dictionary<int, string> previousControllerSetup )

@@ -1,0 +1,4 @@
+public interface IEffectPipeInjectable : IInjectable
+{
+    void SetEffectPipe(EffectPipe effectPipe);
+}

@@ -1,0 +1,4 @@
+public interface ICastingGameControllerInjectable : IInjectable
+{
+    void SetCastingGameController(AbstractGameController gameController);
+}

@@ -1,0 +1,4 @@
+public interface IBackgroundLayerInjectable : IInjectable
+{
+    void SetBackgroundLayer(int backgroundLayer);
+}

@@ -1,0 +1,4 @@
+public interface IBackgroundsInjectable : IInjectable
+{
+    void SetBackgrounds(AbstractBackground[] backgrounds);
+}

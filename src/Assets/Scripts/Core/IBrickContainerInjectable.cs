@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IBrickContainerInjectable : IInjectable
+{
+    void SetBrickContainer(GameObject brickContainer);
+}

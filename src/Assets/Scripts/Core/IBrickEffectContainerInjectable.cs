@@ -1,0 +1,4 @@
+public interface IBrickEffectContainerInjectable : IInjectable
+{
+    void SetBrickEffectContainer(BrickEffectContainer brickEffectContainer);
+}

@@ -1,0 +1,4 @@
+public interface IBrickGuideInjectable : IInjectable
+{
+    void SetBrickGuide(BrickGuide brickGuide);
+}

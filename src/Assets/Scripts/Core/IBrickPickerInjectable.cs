@@ -1,0 +1,4 @@
+public interface IBrickPickerInjectable : IInjectable
+{
+    void SetBrickPicker(IBrickPicker brickPicker);
+}

@@ -1,0 +1,4 @@
+public interface IBrickRemoveOffsetInjectable : IInjectable
+{
+    void SetBrickRemoveOffset(float brickRemoveOffset);
+}

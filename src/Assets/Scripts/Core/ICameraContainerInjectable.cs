@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICameraContainerInjectable : IInjectable
+{
+    void SetCameraContainer(GameObject cameraContainer);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICameraInjectable : IInjectable
+{
+    void SetCamera(Camera camera);
+}

@@ -1,0 +1,4 @@
+public interface IDropSpeedModelInjectable : IInjectable
+{
+    void SetDropSpeedModel(DataModelFloat dropSpeedModel);
+}

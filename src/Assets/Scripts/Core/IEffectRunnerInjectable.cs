@@ -1,0 +1,4 @@
+public interface IEffectRunnerInjectable : IInjectable
+{
+    void SetEffectRunner(EffectRunner effectRunner);
+}

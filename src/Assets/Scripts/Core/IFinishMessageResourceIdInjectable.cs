@@ -1,0 +1,4 @@
+public interface IFinishMessageResourceIdInjectable : IInjectable
+{
+    void SetFinishMessageResourceId(string finishMessageResourceId);
+}

@@ -1,0 +1,4 @@
+public interface IFloorFactoryInjectable : IInjectable
+{
+    void SetFloorFactory(FloorFactory floorFactory);
+}

@@ -1,0 +1,4 @@
+public interface IForegroundLayerInjectable : IInjectable
+{
+    void SetForegroundLayer(int foregroundLayer);
+}

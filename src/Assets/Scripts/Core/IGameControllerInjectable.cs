@@ -1,0 +1,4 @@
+public interface IGameControllerInjectable : IInjectable
+{
+    void SetGameController(AbstractGameController gameController);
+}

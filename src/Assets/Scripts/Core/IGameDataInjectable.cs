@@ -1,0 +1,4 @@
+public interface IGameDataInjectable : IInjectable
+{
+    void SetGameData(GameData gameData);
+}

@@ -1,0 +1,4 @@
+public interface IGameModelInjectable : IInjectable
+{
+    void SetGameModel(GameModel gameModel);
+}

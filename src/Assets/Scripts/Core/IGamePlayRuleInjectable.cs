@@ -1,0 +1,4 @@
+public interface IGamePlayRuleInjectable : IInjectable
+{
+    void SetGamePlayRule(AbstractGamePlayRule gamePlayRule);
+}

@@ -1,0 +1,4 @@
+public interface IGameSetupInjectable : IInjectable
+{
+    void SetGameSetup(GameSetupModel gameSetup);
+}

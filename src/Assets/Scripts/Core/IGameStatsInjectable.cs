@@ -1,0 +1,4 @@
+public interface IGameStatsInjectable : IInjectable
+{
+    void SetGameStats(GameStats gameStats);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGameWorldInjectable : IInjectable
+{
+    void SetGameWorld(GameObject gameWorld);
+}

@@ -1,0 +1,4 @@
+public interface IHUDInjectable : IInjectable
+{
+    void SetHud(AbstractHUD hud);
+}

@@ -1,0 +1,4 @@
+public interface IHealthModelInjectable : IInjectable
+{
+    void SetHealthModel(DataModelInt healthModel);
+}

@@ -1,0 +1,4 @@
+public interface IInputActionLayerInjectable : IInjectable
+{
+    void SetInputActionLayer(InputActionLayer inputActionLayer);
+}

@@ -1,0 +1,4 @@
+public interface INudgeSnapAllowedInjectable : IInjectable
+{
+    void SetNudgeSnapAllowed(bool nudgeSnapAllowed);
+}

@@ -1,0 +1,4 @@
+public interface ISceneryInjectable : IInjectable
+{
+    void SetScenery(Scenery[] sceneryCollection);
+}

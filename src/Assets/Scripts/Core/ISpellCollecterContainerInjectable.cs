@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISpellCollecterContainerInjectable : IInjectable
+{
+    void SetSpellCollecterContainer(GameObject spellCollecterContainer);
+}

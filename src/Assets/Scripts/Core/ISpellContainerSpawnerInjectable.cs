@@ -1,0 +1,4 @@
+public interface ISpellContainerSpawnerInjectable : IInjectable
+{
+    void SetSpellContainerSpawner(SpellContainerSpawner spellContainerSpawner);
+}

@@ -1,0 +1,4 @@
+public interface ISpellPickerInjectable : IInjectable
+{
+    void SetSpellPicker(AbstractSpellPicker spellPicker);
+}

@@ -1,0 +1,4 @@
+public interface ITowerBackgroundCameraInjectable : IInjectable
+{
+    void SetTowerBackgroundCamera(MirrorCamera camera);
+}

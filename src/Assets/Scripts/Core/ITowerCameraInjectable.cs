@@ -1,0 +1,4 @@
+public interface ITowerCameraInjectable : IInjectable
+{
+    void SetTowerCamera(AbstractTowerCamera towerCamera);
+}

@@ -1,0 +1,4 @@
+public interface ITowerInjectable : IInjectable
+{
+    void SetTower(Tower tower);
+}

@@ -1,0 +1,4 @@
+public interface ITowerPartRemoveCheckerInjectable : IInjectable
+{
+    void SetTowerPartRemoveChecker(TowerPartRemoveChecker towerPartRemoveChecker);
+}

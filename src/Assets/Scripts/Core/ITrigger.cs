@@ -1,0 +1,6 @@
+using System;
+
+public interface ITrigger
+{
+    event Action<string> trigger;
+}

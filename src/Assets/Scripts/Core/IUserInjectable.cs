@@ -1,0 +1,4 @@
+public interface IUserInjectable : IInjectable
+{
+    void SetUser(IUser user);
+}

@@ -1,0 +1,4 @@
+public interface IWizardAnimationControllerInjectable : IInjectable
+{
+    void SetWizardAnimationController(WizardAnimationController wizardAnimationController);
+}

@@ -1,0 +1,4 @@
+public interface IWizardInjectable : IInjectable
+{
+    void SetWizard(AbstractWizard wizard);
+}

@@ -1,0 +1,4 @@
+public interface IWorldCurseSpawnerInjectable : IInjectable
+{
+    void SetWorldCurseSpawner(WorldCurseSpawner worldCurseSpawner);
+}

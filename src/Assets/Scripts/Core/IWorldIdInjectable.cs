@@ -1,0 +1,4 @@
+public interface IWorldIdInjectable : IInjectable
+{
+    void SetWorldId(int worldId);
+}

@@ -1,0 +1,4 @@
+public interface IZoomableCameraInjectable : IInjectable
+{
+    void SetZoomableCamera(ZoomableCamera zoomableCamera);
+}

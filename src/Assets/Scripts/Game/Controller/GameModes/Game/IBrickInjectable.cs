@@ -1,0 +1,4 @@
+public interface IBrickInjectable : IInjectable
+{
+	void SetBrick(Brick brick);
+}

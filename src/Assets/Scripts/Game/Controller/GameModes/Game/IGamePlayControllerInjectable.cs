@@ -1,0 +1,4 @@
+public interface IGamePlayControllerInjectable : IInjectable
+{
+	void SetGamePlayController(AbstractGamePlayController gamePlayController);
+}

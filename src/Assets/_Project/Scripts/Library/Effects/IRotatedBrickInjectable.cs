@@ -1,0 +1,4 @@
+public interface IRotatedBrickInjectable : IInjectable
+{
+	void SetRotatedBrick(Brick brick);
+}

@@ -1,0 +1,4 @@
+public interface ISpawnedBrickInjectable : IInjectable
+{
+	void SetSpawnedBrick(Brick brick);
+}

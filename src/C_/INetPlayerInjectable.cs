@@ -1,0 +1,4 @@
+public interface INetPlayerInjectable : IInjectable
+{
+	void SetNetPlayer(NetPlayer netPlayer);
+}

@@ -1,0 +1,4 @@
+public interface IRoofControllerInjectable : IInjectable
+{
+	void SetRoofController(AbstractRoofController roofController);
+}

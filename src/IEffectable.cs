@@ -1,0 +1,4 @@
+public interface IEffectable
+{
+	void AddEffect(AbstractEffect effect);
+}

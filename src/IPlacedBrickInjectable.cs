@@ -1,0 +1,4 @@
+public interface IPlacedBrickInjectable : IInjectable
+{
+	void SetPlacedBrick(Brick brick);
+}

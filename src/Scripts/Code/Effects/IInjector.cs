@@ -1,0 +1,4 @@
+public interface IInjector
+{
+	void Inject(IInjectable injectable);
+}

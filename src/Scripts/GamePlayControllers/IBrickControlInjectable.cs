@@ -1,0 +1,4 @@
+public interface IBrickControlInjectable : IInjectable
+{
+    void SetBrickControl(BrickControl brickControl);
+}

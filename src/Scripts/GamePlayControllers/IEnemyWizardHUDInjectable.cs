@@ -1,0 +1,4 @@
+public interface IEnemyWizardHUDInjectable : IInjectable
+{
+    void SetWizardHUD(AbstractWizardHUD wizardHUD);
+}

@@ -1,0 +1,4 @@
+public interface ILocalGameInjectable : IInjectable
+{
+    void SetLocalGamePlayController(LocalGamePlayController localGamePlayController);
+}

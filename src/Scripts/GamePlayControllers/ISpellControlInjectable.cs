@@ -1,0 +1,4 @@
+public interface ISpellControlInjectable : IInjectable
+{
+    void SetSpellControl(SpellControl spellControl);
+}

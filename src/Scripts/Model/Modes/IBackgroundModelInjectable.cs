@@ -1,0 +1,4 @@
+public interface IBackgroundModelInjectable : IInjectable
+{
+	void SetBackgroundFactory(BackgroundsFactory backgroundModel);
+}

@@ -1,0 +1,4 @@
+public interface ICurseSpawnerInjectable : IInjectable
+{
+	void SetCurseSpawner(AbstractCurseSpawner curseSpawner);
+}

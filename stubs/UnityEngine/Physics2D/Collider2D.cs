@@ -1,0 +1,85 @@
+// Stand-in for UnityEngine.Collider2D (Unity engine, 2D physics): base of the 2D colliders; every shape is handled as its box.
+namespace UnityEngine
+{
+	public class Collider2D : Behaviour
+	{
+		[SerializeField] private bool m_IsTrigger;
+		[SerializeField] private Vector2 m_Offset;
+		[SerializeField] private PhysicsMaterial2D m_Material;
+
+		public bool isTrigger
+		{
+			get { return m_IsTrigger; }
+			set { m_IsTrigger = value; }
+		}
+
+		public Vector2 offset
+		{
+			get { return m_Offset; }
+			set { m_Offset = value; }
+		}
+
+		public PhysicsMaterial2D sharedMaterial
+		{
+			get { return m_Material; }
+			set { m_Material = value; }
+		}
+
+		// The nearest Rigidbody2D on this object or a parent: the body this collider moves with.
+		public Rigidbody2D attachedRigidbody
+		{
+			get { return Physics2DWorld.FindBody(this); }
+		}
+
+		// World-space axis-aligned box around the collider (rotation and scale of the whole hierarchy applied).
+		public Bounds bounds
+		{
+			get
+			{
+				Vector2 min, max;
+				GetWorldBox(out min, out max);
+				Transform t = transform;
+				float z = t != null ? t.position.z : 0f;
+				Vector2 center = (min + max) * 0.5f;
+				Vector2 size = max - min;
+				return new Bounds(new Vector3(center.x, center.y, z), new Vector3(size.x, size.y, 0f));
+			}
+		}
+
+		// Size of the shape's local box, before the transform (a shape other than a box gives its bounding box).
+		internal virtual Vector2 LocalSize
+		{
+			get { return Vector2.zero; }
+		}
+
+		internal void GetWorldBox(out Vector2 min, out Vector2 max)
+		{
+			Transform t = transform;
+			Vector2 half = LocalSize * 0.5f;
+			Vector2 c = m_Offset;
+			if (t == null)
+			{
+				min = c - half;
+				max = c + half;
+				return;
+			}
+			Matrix4x4 m = t.localToWorldMatrix;
+			Vector2 p0 = m.MultiplyPoint3x4(new Vector3(c.x - half.x, c.y - half.y, 0f));
+			Vector2 p1 = m.MultiplyPoint3x4(new Vector3(c.x + half.x, c.y - half.y, 0f));
+			Vector2 p2 = m.MultiplyPoint3x4(new Vector3(c.x - half.x, c.y + half.y, 0f));
+			Vector2 p3 = m.MultiplyPoint3x4(new Vector3(c.x + half.x, c.y + half.y, 0f));
+			min = new Vector2(Mathf.Min(Mathf.Min(p0.x, p1.x), Mathf.Min(p2.x, p3.x)), Mathf.Min(Mathf.Min(p0.y, p1.y), Mathf.Min(p2.y, p3.y)));
+			max = new Vector2(Mathf.Max(Mathf.Max(p0.x, p1.x), Mathf.Max(p2.x, p3.x)), Mathf.Max(Mathf.Max(p0.y, p1.y), Mathf.Max(p2.y, p3.y)));
+		}
+
+		internal override void OnEngineAttach()
+		{
+			Physics2DWorld.Register(this);
+		}
+
+		internal override void OnEngineDetach()
+		{
+			Physics2DWorld.Unregister(this);
+		}
+	}
+}

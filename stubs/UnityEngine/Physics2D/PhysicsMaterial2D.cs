@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.PhysicsMaterial2D (Unity engine, 2D physics): surface friction of a collider.
+namespace UnityEngine
+{
+	public class PhysicsMaterial2D : Object
+	{
+		private float m_Friction = 0.4f;
+
+		public PhysicsMaterial2D()
+		{
+		}
+
+		public PhysicsMaterial2D(string name)
+		{
+			this.name = name;
+		}
+
+		// Used by the stand-in's contact solver (tangential damping of resting bodies).
+		public float friction
+		{
+			get { return m_Friction; }
+			set { m_Friction = Mathf.Max(0f, value); }
+		}
+	}
+}
