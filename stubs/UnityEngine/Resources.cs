@@ -116,8 +116,21 @@ namespace UnityEngine
                 TextAsset ta = LoadText(path);
                 if (ta != null) return ta;
             }
+            if (type == typeof(Object))
+            {
+                // Missing art asked for without a type: an empty marker file Resources/<path>.<ext> names its type, as
+                // Unity's asset file would (.mat, .png, .controller, .physicsMaterial2D, .wav).
+                foreach (var marker in s_AssetExtensions)
+                    if (FindFile(path, new[] { marker.Key }) != null) return Placeholder(path, marker.Value);
+            }
             return Placeholder(path, type);
         }
+
+        static readonly Dictionary<string, Type> s_AssetExtensions = new Dictionary<string, Type>
+        {
+            { ".mat", typeof(Material) }, { ".png", typeof(Texture2D) }, { ".controller", typeof(RuntimeAnimatorController) },
+            { ".physicsMaterial2D", typeof(PhysicsMaterial2D) }, { ".wav", typeof(AudioClip) },
+        };
 
         // Missing art: a blank object of the asked type, the same one for each (path, type).
         static Object Placeholder(string path, Type type)
