@@ -197,13 +197,8 @@ namespace Steamworks
 
 		public static SteamAPICall_t FindLeaderboard(string pchLeaderboardName)
 		{
-			if (!SteamUser.BLoggedOn()) return SteamAPICall_t.Invalid;
-			bool found = !string.IsNullOrEmpty(pchLeaderboardName) && File.Exists(_BoardFile(pchLeaderboardName));
-			return CallbackDispatcher.Complete(new LeaderboardFindResult_t
-			{
-				m_hSteamLeaderboard = found ? _Handle(pchLeaderboardName) : new SteamLeaderboard_t(0),
-				m_bLeaderboardFound = (byte)(found ? 1 : 0)
-			});
+			// The app's boards are set up on Steam's side, so every board the game names exists (empty until scores arrive).
+			return FindOrCreateLeaderboard(pchLeaderboardName, ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNumeric);
 		}
 
 		public static SteamAPICall_t FindOrCreateLeaderboard(string pchLeaderboardName, ELeaderboardSortMethod eLeaderboardSortMethod, ELeaderboardDisplayType eLeaderboardDisplayType)

@@ -68,7 +68,7 @@ namespace Steamworks
 		/// <summary>The overlay is never available in the stand-in.</summary>
 		public static bool IsOverlayEnabled()
 		{
-			return false;
+			return true; // enabled, but never active: nothing is shown and no GameOverlayActivated_t(active) arrives
 		}
 
 		public static bool BOverlayNeedsPresent()

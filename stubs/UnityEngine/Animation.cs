@@ -116,6 +116,10 @@ namespace UnityEngine
         // The clips' animation events (settable from a prefab: Animator(events=["MoveIn:HandleAnimationEvent:DONE"])), each
         // "State:Function[:argument]": sent to the object's components when that state's animation ends (one frame after it starts).
         string[] events = new string[0];
+        // The controller's transitions (settable from a prefab: Animator(transitions=["CastSelf>Cast", "!CastOther>Idle"])), each
+        // "Parameter>State": a trigger, or a bool set true ("!Parameter": set false), enters that state. Without one, a
+        // parameter named like a known state enters it.
+        string[] transitions = new string[0];
         int m_EventsFiredFrame = int.MinValue;
         static readonly List<Animator> s_WithEvents = new List<Animator>();
 
@@ -311,11 +315,21 @@ namespace UnityEngine
         // ---- parameters --------------------------------------------------------------------------
         int Remember(string name) { int h = StringToHash(name); m_ParamNames[h] = name; return h; }
 
-        public void SetTrigger(string name) { m_Bools[Remember(name)] = true; }
+        void Transition(string parameter)
+        {
+            foreach (string tr in transitions)
+            {
+                int arrow = tr.IndexOf('>');
+                if (arrow > 0 && tr.Substring(0, arrow).Trim() == parameter) { Play(tr.Substring(arrow + 1).Trim()); return; }
+            }
+            if (states != null && Array.IndexOf(states, parameter) >= 0) Play(parameter);
+        }
+
+        public void SetTrigger(string name) { m_Bools[Remember(name)] = true; Transition(name); }
         public void SetTrigger(int id) { m_Bools[id] = true; }
         public void ResetTrigger(string name) { m_Bools[Remember(name)] = false; }
         public void ResetTrigger(int id) { m_Bools[id] = false; }
-        public void SetBool(string name, bool value) { m_Bools[Remember(name)] = value; }
+        public void SetBool(string name, bool value) { m_Bools[Remember(name)] = value; Transition(value ? name : "!" + name); }
         public void SetBool(int id, bool value) { m_Bools[id] = value; }
         public bool GetBool(string name) { bool v; return m_Bools.TryGetValue(StringToHash(name), out v) && v; }
         public bool GetBool(int id) { bool v; return m_Bools.TryGetValue(id, out v) && v; }

@@ -170,8 +170,22 @@ namespace UnityEngine
             if (s_QuitRequested && !s_QuitDone) DoQuit();
         }
 
+        // Real-time pacing for runs that must share time with other processes (two games meeting online):
+        // the environment setting UNITY_STANDIN_REALTIME=1 keeps 60 frames to a real second; off by default.
+        static readonly bool s_Realtime = Environment.GetEnvironmentVariable("UNITY_STANDIN_REALTIME") == "1";
+        static System.Diagnostics.Stopwatch s_PaceClock;
+        static long s_PacedFrames;
+
+        static void PaceFrame()
+        {
+            if (s_PaceClock == null) s_PaceClock = System.Diagnostics.Stopwatch.StartNew();
+            long ahead = ++s_PacedFrames * 1000 / 60 - s_PaceClock.ElapsedMilliseconds;
+            if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
+        }
+
         static void RunFrame()
         {
+            if (s_Realtime) PaceFrame();
             Engine.BeginFrame();
             if (s_RequestedFrames > 0) s_RequestedFrames--;
             // scene loads asked for between frames (boot, tests) happen as the frame starts; those asked for

@@ -142,7 +142,7 @@ namespace UnityEngine.Networking
 	/// UNET's low level transport, for game processes on this machine only. A host is a UDP socket on 127.0.0.1 (never any
 	/// other address) at the asked port plus the offset in the environment setting UNET_STANDIN_PORT_OFFSET (default 0);
 	/// a connection to a port that a host of this same process has is kept in memory, so two processes may both use the
-	/// same port numbers for their own inside connections. Connection ids start at 1 on each host. Messages up to 64 KB
+	/// same port numbers for their own inside connections. Connection ids start at 1 on each host, and the lowest free one is given out. Messages up to 64 KB
 	/// travel whole (loopback keeps their order and does not lose them); a connection that hears nothing for
 	/// DisconnectTimeout×5 ms is dropped, and Connect gives up after ConnectTimeout×2 ms.
 	/// </summary>
@@ -187,7 +187,14 @@ namespace UnityEngine.Networking
 			public int udpPort;
 			public HostTopology topology;
 			public Dictionary<int, Connection> connections = new Dictionary<int, Connection>();
-			public int nextConnectionId = 1;
+
+			// UNET hands out the lowest connection id not in use on the host (1 first), so ids come back after a disconnect.
+			public int NewConnectionId()
+			{
+				int id = 1;
+				while (connections.ContainsKey(id)) id++;
+				return id;
+			}
 			public Queue<TransportEvent> events = new Queue<TransportEvent>();
 		}
 
@@ -342,7 +349,7 @@ namespace UnityEngine.Networking
 				return 0;
 			}
 			error = (byte)NetworkError.Ok;
-			Connection conn = new Connection { id = host.nextConnectionId++, started = _Now, lastReceived = _Now };
+			Connection conn = new Connection { id = host.NewConnectionId(), started = _Now, lastReceived = _Now };
 			host.connections[conn.id] = conn;
 
 			Host target = _FindLocalHost(port, hostId);
@@ -354,7 +361,7 @@ namespace UnityEngine.Networking
 					host.connections.Remove(conn.id);
 					return conn.id;
 				}
-				Connection other = new Connection { id = target.nextConnectionId++, connected = true, inProcess = true, peerHostId = host.id, peerConnectionId = conn.id };
+				Connection other = new Connection { id = target.NewConnectionId(), connected = true, inProcess = true, peerHostId = host.id, peerConnectionId = conn.id };
 				target.connections[other.id] = other;
 				conn.connected = true;
 				conn.inProcess = true;
@@ -576,7 +583,7 @@ namespace UnityEngine.Networking
 					if (conn == null)
 					{
 						if (host.connections.Count >= host.topology.MaxDefaultConnections) return;
-						conn = new Connection { id = host.nextConnectionId++, connected = true, endPoint = from, peerConnectionId = senderConnectionId, lastReceived = now, started = now };
+						conn = new Connection { id = host.NewConnectionId(), connected = true, endPoint = from, peerConnectionId = senderConnectionId, lastReceived = now, started = now };
 						host.connections[conn.id] = conn;
 						host.events.Enqueue(new TransportEvent { type = NetworkEventType.ConnectEvent, connectionId = conn.id });
 					}

@@ -10,12 +10,12 @@ public class MusicPlayEffect : AbstractEffect
 	float _volume;
 	float _delay;
 
-	public MusicPlayEffect(string resourceName, string typeIn = null, float volumeIn = 1, bool instantIn = true, float musicLoopAbsolutePoint = 0) : base (instantIn)
+	public MusicPlayEffect(string resourceName, string typeIn = null, float volumeIn = 1, bool instantIn = true, float delayIn = 0) : base (instantIn)
 	{
 		_resourceName = resourceName;
 		_type = typeIn;
 		_volume = volumeIn;
-		_delay = musicLoopAbsolutePoint;
+		_delay = delayIn;
 	}
 
 	protected override void _Start()

@@ -246,7 +246,7 @@ public class PuzzleGameBaskController : AbstractGameBaskController, IGameControl
 				_effectRunner.AddEffect (new MusicStopByTypeEffect ("MUSIC", true));
 				_effectRunner.AddEffect (new LocalAudioEffect ("STINGER_WIN"));
 
-				_effectRunner.AddEffect (new MusicPlayEffect ("MUSIC_WIN", "MUSIC", musicLoopAbsolutePoint : 1.8818f));
+				_effectRunner.AddEffect (new MusicPlayEffect ("MUSIC_WIN", "MUSIC"));
 			}
 			
 			_effectRunner.AddEffect (new DelayEffect (0.2f));
