@@ -436,6 +436,7 @@ namespace UnityEngine.Networking
 				client.RegisterHandlerSafe(MsgType.ObjectDestroy, OnLocalClientObjectDestroy);
 				client.RegisterHandlerSafe(MsgType.ObjectSpawn, OnLocalClientObjectSpawn);
 				client.RegisterHandlerSafe(MsgType.LocalClientAuthority, OnClientAuthority);
+				client.RegisterHandlerSafe(MsgType.Rpc, NetworkRemoteCalls.OnRpcMessage);
 			}
 			else
 			{
@@ -447,6 +448,7 @@ namespace UnityEngine.Networking
 				client.RegisterHandlerSafe(MsgType.SyncList, OnSyncListMessage);
 				client.RegisterHandlerSafe(MsgType.LocalClientAuthority, OnClientAuthority);
 				client.RegisterHandlerSafe(MsgType.NotReady, OnNotReady);
+				client.RegisterHandlerSafe(MsgType.Rpc, NetworkRemoteCalls.OnRpcMessage);
 			}
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the UNET attributes ([SyncVar], [Command], [ClientRpc], [TargetRpc], [SyncEvent], [Server], [Client], …). Without code weaving they only mark code; see NetworkBehaviour.
+// Stand-in for the UNET attributes ([SyncVar], [Command], [ClientRpc], [TargetRpc], [SyncEvent], [Server], [Client], …). They mark code; [Command]/[ClientRpc] methods are patched at boot to travel (NetworkRemoteCalls).
 using System;
 
 namespace UnityEngine.Networking

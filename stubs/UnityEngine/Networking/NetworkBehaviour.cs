@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Networking.NetworkBehaviour (UNET HLAPI). Without UNET's code weaving: [SyncVar] fields are found by reflection (changes seen on the server are sent, hooks called on clients); [Command]/[ClientRpc] methods are plain methods whose bodies run where they are called.
+// Stand-in for UnityEngine.Networking.NetworkBehaviour (UNET HLAPI). Without UNET's code weaving: [SyncVar] fields are found by reflection (changes seen on the server are sent, hooks called on clients); [Command]/[ClientRpc] calls travel as UNET's (see NetworkRemoteCalls).
 using System;
 using System.Collections.Generic;
 using System.Reflection;

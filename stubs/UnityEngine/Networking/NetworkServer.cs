@@ -89,6 +89,7 @@ namespace UnityEngine.Networking
 		{
 			if (!s_MessageHandlers.ContainsKey(MsgType.Ready)) s_MessageHandlers[MsgType.Ready] = OnClientReadyMessage;
 			if (!s_MessageHandlers.ContainsKey(MsgType.RemovePlayer)) s_MessageHandlers[MsgType.RemovePlayer] = OnRemovePlayerMessage;
+			if (!s_MessageHandlers.ContainsKey(MsgType.Command)) s_MessageHandlers[MsgType.Command] = NetworkRemoteCalls.OnCommandMessage;
 		}
 
 		public static bool Listen(int serverPort)

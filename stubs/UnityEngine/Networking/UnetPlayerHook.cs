@@ -1,4 +1,4 @@
-// Stand-in for UNET's per-frame update (NetworkIdentity.UNetStaticUpdate): pumps server, clients and discovery once a frame, and clears UNET state on every Boot.
+// Stand-in for UNET's per-frame update (NetworkIdentity.UNetStaticUpdate): pumps server, clients and discovery once a frame, clears UNET state on every Boot and makes the game's [Command]/[ClientRpc] calls travel.
 namespace UnityEngine.Networking
 {
 	internal static class UnetPlayerHook
@@ -12,6 +12,7 @@ namespace UnityEngine.Networking
 			NetworkTransport.ResetState();
 			NetworkIdentity.ResetState();
 			Utility.ResetState();
+			NetworkRemoteCalls.Install(Engine.GameAssembly);
 			Player.frameStart -= _Update;
 			Player.frameStart += _Update;
 		}

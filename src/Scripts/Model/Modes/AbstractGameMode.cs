@@ -508,6 +508,8 @@ public abstract class AbstractGameMode : StateMachineFlowController, IBackground
 
 	protected override void _UpdateController()
 	{
+		base._UpdateController ();
+
 		if (_gameControllersToModeEndRequest != null) {
 			for (int i = 0; i < _gameControllersToModeEndRequest.Length; i++) {
 				string id = _gameControllersToModeEndRequest [i];
