@@ -11,10 +11,8 @@ namespace InControl
 		private bool _lastState;
 
 		public float Value { get { return _value; } }
-		public float LastValue { get { return _lastValue; } }
 		public bool IsPressed { get { return _state; } }
 		public bool WasPressed { get { return _state && !_lastState; } }
-		public bool WasReleased { get { return !_state && _lastState; } }
 		public bool HasChanged { get { return _value != _lastValue; } }
 
 		// Once a frame: the new value becomes current, the old one last.

@@ -5,12 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, PS4 = 25, XboxOne = 27, Switch = 32
-    }
-
     public enum SystemLanguage
     {
         Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7,
@@ -21,9 +15,7 @@ namespace UnityEngine
         Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum ApplicationInstallMode { Unknown = 0, Store = 1, DeveloperBuild = 2, Adhoc = 3, Enterprise = 4, Editor = 5 }
 
     public static class Application
     {
@@ -89,63 +81,15 @@ namespace UnityEngine
 
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isFocused { get { return true; } }
-        public static bool isBatchMode { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isConsolePlatform { get { return false; } }
-
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
-                if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXPlayer;
-                return RuntimePlatform.LinuxPlayer;
-            }
-        }
 
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static string persistentDataPath { get { return s_DataPath; } }
-        public static string temporaryCachePath
-        {
-            get { string p = Path.Combine(s_DataPath, "Cache"); return p; }
-        }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-        public static string consoleLogPath { get { return ""; } }
-
-        public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "5.3.4f1"; } }
-        public static string productName { get { return "Game"; } }
-        public static string companyName { get { return "DefaultCompany"; } }
-        public static string identifier { get { return "com.DefaultCompany.Game"; } }
-        public static string bundleIdentifier { get { return identifier; } }
-        public static string cloudProjectId { get { return ""; } }
-        public static ApplicationInstallMode installMode { get { return ApplicationInstallMode.Unknown; } }
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static ThreadPriority backgroundLoadingPriority { get; set; }
 
-        [Obsolete] public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-        [Obsolete] public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-        [Obsolete] public static bool isLoadingLevel { get { return false; } }
-        [Obsolete] public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        [Obsolete] public static void LoadLevelAdditive(string name) { SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive); }
-        [Obsolete] public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
-
         static readonly List<string> s_OpenedUrls = new List<string>();
-        public static void OpenURL(string url)
-        {
-            s_OpenedUrls.Add(url);
-            Console.Out.WriteLine("OpenURL: " + url);
-        }
-        internal static IList<string> openedUrls { get { return s_OpenedUrls; } }
-
-        public static bool CanStreamedLevelBeLoaded(string levelName) { return true; }
-        public static void ExternalCall(string functionName, params object[] args) { }
-        public static bool RequestAdvertisingIdentifierAsync(Func<string, bool, string, bool> cb) { return false; }
     }
 }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
 
     public sealed class Camera : Behaviour
     {
@@ -25,50 +23,12 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public int cullingMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
-        public DepthTextureMode depthTextureMode { get; set; }
-        public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; } = true;
-        public int targetDisplay { get; set; }
-        public int eventMask { get; set; } = -1;
         internal Rect m_NormalizedViewPortRect = new Rect(0f, 0f, 1f, 1f);
         float m_Aspect = -1f;
 
         public static Camera current { get; internal set; }
-
-        public static Camera main
-        {
-            get
-            {
-                Camera best = null;
-                foreach (Camera c in s_Cameras)
-                    if (!c.m_Destroyed && c.isActiveAndEnabled && c.CompareTag("MainCamera") && (best == null || c.depth < best.depth)) best = c;
-                return best;
-            }
-        }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Camera c in s_Cameras) if (!c.m_Destroyed && c.isActiveAndEnabled) list.Add(c);
-                list.Sort((a, b) => a.depth.CompareTo(b.depth));
-                return list.ToArray();
-            }
-        }
-        public static int allCamerasCount { get { return allCameras.Length; } }
-        public static int GetAllCameras(Camera[] cameras)
-        {
-            Camera[] all = allCameras;
-            int n = Math.Min(all.Length, cameras.Length);
-            Array.Copy(all, cameras, n);
-            return n;
-        }
 
         public Rect rect { get { return m_NormalizedViewPortRect; } set { m_NormalizedViewPortRect = value; } }
 
@@ -89,11 +49,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-        public int scaledPixelWidth { get { return pixelWidth; } }
-        public int scaledPixelHeight { get { return pixelHeight; } }
-
         public float aspect
         {
             get
@@ -104,7 +59,6 @@ namespace UnityEngine
             }
             set { m_Aspect = value; }
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         float HalfHeightAt(float distance)
         {
@@ -144,56 +98,5 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
         public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
-
-        public Ray ViewportPointToRay(Vector3 v)
-        {
-            Transform t = transform;
-            if (orthographic)
-            {
-                Vector3 origin = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
-                return new Ray(origin, t.forward);
-            }
-            Vector3 far = ViewportToWorldPoint(new Vector3(v.x, v.y, 1f));
-            return new Ray(t.position, far - t.position);
-        }
-        public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get
-            {
-                Transform t = transform;
-                Matrix4x4 m = Matrix4x4.TRS(t.position, t.rotation, Vector3.one).inverse;
-                Matrix4x4 flip = Matrix4x4.Scale(new Vector3(1f, 1f, -1f));
-                return flip * m;
-            }
-        }
-        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (orthographic)
-                    return Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
-                return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-            }
-            set { }
-        }
-        public void ResetProjectionMatrix() { }
-        public void ResetWorldToCameraMatrix() { }
-
-        public void Render() { }
-        public void RenderWithShader(Shader shader, string replacementTag) { }
-        public void SetReplacementShader(Shader shader, string replacementTag) { }
-        public void ResetReplacementShader() { }
-        public void CopyFrom(Camera other)
-        {
-            if (other == null) return;
-            orthographic = other.orthographic; orthographicSize = other.orthographicSize; fieldOfView = other.fieldOfView;
-            nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane; depth = other.depth;
-            clearFlags = other.clearFlags; backgroundColor = other.backgroundColor; cullingMask = other.cullingMask;
-            m_NormalizedViewPortRect = other.m_NormalizedViewPortRect; targetTexture = other.targetTexture;
-            transform.position = other.transform.position; transform.rotation = other.transform.rotation;
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine machinery (UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitUntil, ... ).
+// Stand-in for Unity's coroutine machinery (UnityEngine.Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,11 +25,9 @@ namespace UnityEngine
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -39,51 +37,11 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_WaitUntil = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f) m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_WaitUntil - 1e-5f;
-                if (!wait) m_WaitUntil = -1f;
-                return wait;
-            }
-        }
-        public override void Reset() { m_WaitUntil = -1f; }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
         internal Action m_OnDone;
         public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_IsDone ? 1f : (allowSceneActivation ? 0f : 0.9f); } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_IsDone) value(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
         Action<AsyncOperation> m_Completed;
 
         internal void Complete()
@@ -170,7 +128,7 @@ namespace UnityEngine
                     return;
                 }
                 if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
-                WaitFrame(co);   // WaitForFixedUpdate, WWW and anything else: next frame
+                WaitFrame(co);   // WWW and anything else: next frame
                 return;
             }
         }
@@ -221,23 +179,6 @@ namespace UnityEngine
                 Step(co);
             }
             s_All.RemoveAll(c => c.m_Done);
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_All)
-                if (co.m_Owner == owner && !co.m_Done && co.m_Root == routine) Finish(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == owner) Finish(routine);
-        }
-
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in s_All)
-                if (co.m_Owner == owner && !co.m_Done && co.m_MethodName == methodName) Finish(co);
         }
 
         internal static void StopAll(MonoBehaviour owner)

@@ -74,14 +74,6 @@ namespace UnityEngine
         }
 
         internal static void RemoveRoot(GameObject go) { s_Roots.Remove(go); }
-        internal static int RootIndex(GameObject go) { return s_Roots.IndexOf(go); }
-        internal static void SetRootIndex(GameObject go, int index)
-        {
-            if (!s_Roots.Remove(go)) return;
-            if (index < 0) index = 0;
-            if (index > s_Roots.Count) index = s_Roots.Count;
-            s_Roots.Insert(index, go);
-        }
         internal static List<GameObject> Roots { get { return s_Roots; } }
 
         // Pre-order walk of a hierarchy (reads the live child lists; copy if you change the hierarchy).
@@ -432,23 +424,11 @@ namespace UnityEngine
         }
 
         // ---- Invoke -----------------------------------------------------------------------------
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate)
-        {
-            s_Invokes.Add(new InvokeEntry { Target = mb, Method = method, Due = Time.s_Time + Math.Max(0f, time), Rate = rate });
-        }
-
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
             foreach (InvokeEntry e in s_Invokes)
                 if (e.Target == mb && (method == null || e.Method == method)) e.Cancelled = true;
             s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-                if (!e.Cancelled && e.Target == mb && (method == null || e.Method == method)) return true;
-            return false;
         }
 
         internal static void RunInvokes()

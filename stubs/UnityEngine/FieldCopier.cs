@@ -87,7 +87,6 @@ namespace UnityEngine
             }
             if (t.IsAbstract || t.IsInterface) return false;
             if (t.IsDefined(typeof(SerializableAttribute), false)) return true;
-            if (t.Assembly == Engine.StubsAssembly && t.IsClass && typeof(AnimationCurve) == t) return true;
             return false;
         }
 

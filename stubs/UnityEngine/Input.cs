@@ -4,17 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-    }
-
     public static class Input
     {
         static HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
@@ -41,64 +30,12 @@ namespace UnityEngine
             s_Held = new HashSet<KeyCode>(held);
         }
 
-        // Lets the host (or another stand-in) set a named axis directly; cleared with value 0.
-        internal static void SetAxis(string name, float value)
-        {
-            if (value == 0f) s_Axes.Remove(name); else s_Axes[name] = value;
-        }
-
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Held.Contains(key) && !s_Prev.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !s_Held.Contains(key) && s_Prev.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-
-        public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (KeyCode k in s_Held) if (!s_Prev.Contains(k)) return true;
-                return false;
-            }
-        }
-
-        public static string inputString
-        {
-            get
-            {
-                string s = "";
-                foreach (KeyCode k in s_Held)
-                {
-                    if (s_Prev.Contains(k)) continue;
-                    if (k >= KeyCode.A && k <= KeyCode.Z) s += (char)('a' + (k - KeyCode.A));
-                    else if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) s += (char)('0' + (k - KeyCode.Alpha0));
-                    else if (k == KeyCode.Space) s += " ";
-                    else if (k == KeyCode.Return) s += "\n";
-                    else if (k == KeyCode.Backspace) s += "\b";
-                }
-                return s;
-            }
-        }
-
-        public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static Vector2 mouseScrollDelta { get { return s_MouseScrollDelta; } }
-        public static bool mousePresent { get { return true; } }
-        public static bool touchSupported { get { return false; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index"); }
         public static bool simulateMouseWithTouches { get; set; } = true;
         public static bool multiTouchEnabled { get; set; }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static string compositionString { get { return ""; } }
-        public static string[] GetJoystickNames() { return new string[0]; }
-        public static void ResetInputAxes() { s_Prev = new HashSet<KeyCode>(s_Held); }
 
         static float KeyAxis(KeyCode neg1, KeyCode neg2, KeyCode pos1, KeyCode pos2)
         {
@@ -119,34 +56,6 @@ namespace UnityEngine
                 case "Mouse ScrollWheel": return s_MouseScrollDelta.y;
                 default: return 0f;
             }
-        }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
-        static KeyCode[] ButtonKeys(string buttonName)
-        {
-            switch (buttonName)
-            {
-                case "Fire1": return new[] { KeyCode.LeftControl, KeyCode.Mouse0 };
-                case "Fire2": return new[] { KeyCode.LeftAlt, KeyCode.Mouse1 };
-                case "Fire3": return new[] { KeyCode.LeftShift, KeyCode.Mouse2 };
-                case "Jump": return new[] { KeyCode.Space };
-                case "Submit": return new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space };
-                case "Cancel": return new[] { KeyCode.Escape };
-                case "Horizontal": return new[] { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.A, KeyCode.D };
-                case "Vertical": return new[] { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.W, KeyCode.S };
-                default: return new KeyCode[0];
-            }
-        }
-        public static bool GetButton(string buttonName) { foreach (KeyCode k in ButtonKeys(buttonName)) if (GetKey(k)) return true; return false; }
-        public static bool GetButtonDown(string buttonName) { foreach (KeyCode k in ButtonKeys(buttonName)) if (GetKeyDown(k)) return true; return false; }
-        public static bool GetButtonUp(string buttonName) { foreach (KeyCode k in ButtonKeys(buttonName)) if (GetKeyUp(k)) return true; return false; }
-
-        // Unity's key names ("space", "a", "left", "right shift", "[1]", ...) and KeyCode names.
-        internal static KeyCode KeyFromName(string name)
-        {
-            KeyCode k;
-            if (TryParseKey(name, out k)) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
 
         internal static bool TryParseKey(string name, out KeyCode key)

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.MonoBehaviour (Unity engine): script life cycle, coroutines, Invoke.
 using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,9 +13,6 @@ namespace UnityEngine
         internal bool m_Registered;
         internal Engine.ScriptCallbacks m_Callbacks;
         internal Action m_UpdateDelegate, m_FixedUpdateDelegate, m_LateUpdateDelegate;
-
-        public bool useGUILayout { get; set; } = true;
-        public bool runInEditMode { get; set; }
 
         internal Engine.ScriptCallbacks Callbacks
         {
@@ -78,38 +74,10 @@ namespace UnityEngine
             return Coroutines.Start(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName, value);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            object r = m.GetParameters().Length == 0 ? m.Invoke(this, null) : m.Invoke(this, new[] { value });
-            IEnumerator e = r as IEnumerator;
-            if (e == null) return null;
-            if (m_GameObject == null || !m_GameObject.activeInHierarchy)
-            {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
-                return null;
-            }
-            return Coroutines.Start(this, e, methodName);
-        }
-
-        [Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine); }
-        public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         // ---- Invoke ------------------------------------------------------------------------------
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -123,11 +91,6 @@ namespace UnityEngine
             Engine.Call(so, cb.Awake);
             Engine.Call(so, cb.OnEnable);
             return so;
-        }
-        public static ScriptableObject CreateInstance(string className)
-        {
-            Type t = Engine.FindTypeByName(className);
-            return t == null ? null : CreateInstance(t);
         }
     }
 }

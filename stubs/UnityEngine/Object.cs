@@ -1,16 +1,8 @@
 // Stand-in for UnityEngine.Object (Unity engine): base of every engine object, with Unity's "fake null" after Destroy.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
-    }
-
     public class Object
     {
         static int s_nextId = 1;
@@ -29,8 +21,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID() { return m_InstanceID; }
 
         public override string ToString()
@@ -42,8 +32,6 @@ namespace UnityEngine
         public override int GetHashCode() { return m_InstanceID; }
 
         // ---- fake null -------------------------------------------------------------------------
-        internal bool IsAlive { get { return !m_Destroyed; } }
-
         static bool IsNullOrDead(Object o)
         {
             return ReferenceEquals(o, null) || o.m_Destroyed;
@@ -62,16 +50,8 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !IsNullOrDead(o); }
 
         // ---- creation ----------------------------------------------------------------------------
-        public static Object Instantiate(Object original) { return Engine.InstantiateObject(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.InstantiateObject(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Engine.InstantiateObject(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.InstantiateObject(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.InstantiateObject(original, parent, true, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.InstantiateObject(original, null, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.InstantiateObject(original, parent, false, null, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.InstantiateObject(original, parent, worldPositionStays, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.InstantiateObject(original, null, true, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.InstantiateObject(original, parent, true, position, rotation); }
 
         // ---- destruction -------------------------------------------------------------------------
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -86,8 +66,6 @@ namespace UnityEngine
             if (IsNullOrDead(obj)) return;
             Engine.DestroyNow(obj);
         }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -116,22 +94,6 @@ namespace UnityEngine
                 return false;
             });
             return found;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in Engine.EnumerateLiveObjects(typeof(T), false)) list.Add((T)o);
-            return list.ToArray();
-        }
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.EnumerateLiveObjects(type, false)).ToArray();
-        }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in Engine.EnumerateLiveObjects(typeof(T), true)) list.Add((T)o);
-            return list.ToArray();
         }
 
         // Used by Instantiate for non-GameObject assets (materials, sprites, ...).

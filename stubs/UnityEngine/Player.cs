@@ -27,7 +27,6 @@ namespace UnityEngine
         internal static bool s_Booting;
 
         public static bool hasQuit { get { return s_QuitRequested || s_QuitDone; } }
-        public static int frameCount { get { return Engine.CurrentFrame; } }
 
         // ---- hooks --------------------------------------------------------------------------------
         public static void RegisterCommand(string verb, Action<string[]> handler)

@@ -7,11 +7,6 @@ using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
-
     public static class PlayerPrefs
     {
         sealed class Store
@@ -71,22 +66,8 @@ namespace UnityEngine
             Data.strings.Remove(key);
         }
 
-        public static void SetInt(string key, int value) { RemoveEverywhere(key); Data.ints[key] = value; Write(); }
-        public static void SetFloat(string key, float value) { RemoveEverywhere(key); Data.floats[key] = value; Write(); }
         public static void SetString(string key, string value) { RemoveEverywhere(key); Data.strings[key] = value ?? ""; Write(); }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue)
-        {
-            int v;
-            return key != null && Data.ints.TryGetValue(key, out v) ? v : defaultValue;
-        }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float v;
-            return key != null && Data.floats.TryGetValue(key, out v) ? v : defaultValue;
-        }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
         {
@@ -103,14 +84,6 @@ namespace UnityEngine
         {
             if (key == null || !HasKey(key)) return;
             RemoveEverywhere(key);
-            Write();
-        }
-
-        public static void DeleteAll()
-        {
-            Data.ints.Clear();
-            Data.floats.Clear();
-            Data.strings.Clear();
             Write();
         }
 

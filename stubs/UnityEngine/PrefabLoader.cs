@@ -393,8 +393,6 @@ namespace UnityEngine
             if (type == typeof(Vector2)) { float[] a = Numbers(v); return new Vector2(N(a, 0, 0), N(a, 1, 0)); }
             if (type == typeof(Vector3)) { float[] a = Numbers(v); return new Vector3(N(a, 0, 0), N(a, 1, 0), N(a, 2, 0)); }
             if (type == typeof(Vector4)) { float[] a = Numbers(v); return new Vector4(N(a, 0, 0), N(a, 1, 0), N(a, 2, 0), N(a, 3, 0)); }
-            if (type == typeof(Vector2Int)) { float[] a = Numbers(v); return new Vector2Int((int)N(a, 0, 0), (int)N(a, 1, 0)); }
-            if (type == typeof(Vector3Int)) { float[] a = Numbers(v); return new Vector3Int((int)N(a, 0, 0), (int)N(a, 1, 0), (int)N(a, 2, 0)); }
             if (type == typeof(Quaternion))
             {
                 float[] a = Numbers(v);

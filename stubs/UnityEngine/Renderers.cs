@@ -1,20 +1,10 @@
-// Stand-in for UnityEngine renderers (Renderer, SpriteRenderer, MeshRenderer, LineRenderer, TrailRenderer, MeshFilter, TextMesh): property holders, bounds from the transform.
+// Stand-in for UnityEngine renderers (Renderer, SpriteRenderer, MeshRenderer, LineRenderer, MeshFilter): property holders, bounds from the transform.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
-    public enum SpriteMaskInteraction { None = 0, VisibleInsideMask = 1, VisibleOutsideMask = 2 }
-    public enum SpriteSortPoint { Center = 0, Pivot = 1 }
-    public enum LineAlignment { View = 0, Local = 1, TransformZ = 1 }
-    public enum LineTextureMode { Stretch = 0, Tile = 1, DistributePerSegment = 2, RepeatPerSegment = 3 }
-
-    namespace Rendering
-    {
-        public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-        public enum ReflectionProbeUsage { Off = 0, BlendProbes = 1, BlendProbesAndSkybox = 2, Simple = 3 }
-    }
 
     public class Renderer : Component
     {
@@ -24,23 +14,12 @@ namespace UnityEngine
         string m_SortingLayerName = "Default";
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName
         {
             get { return m_SortingLayerName; }
             set { m_SortingLayerName = string.IsNullOrEmpty(value) ? "Default" : value; }
         }
-        public int sortingLayerID
-        {
-            get { return SortingLayer.NameToID(m_SortingLayerName); }
-            set { m_SortingLayerName = SortingLayer.IDToName(value); }
-        }
-        public bool receiveShadows { get; set; } = true;
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; }
-        public int lightmapIndex { get; set; } = -1;
-        public uint renderingLayerMask { get; set; } = 1;
 
         public Material sharedMaterial
         {
@@ -54,12 +33,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_MaterialsInstanced = false; }
-        }
-
         // Like Unity: reading .material gives this renderer its own copy of the material.
         public Material material
         {
@@ -70,12 +43,6 @@ namespace UnityEngine
                 return m_Materials[0];
             }
             set { sharedMaterial = value; m_MaterialsInstanced = true; }
-        }
-
-        public Material[] materials
-        {
-            get { InstanceMaterials(); return (Material[])m_Materials.Clone(); }
-            set { sharedMaterials = value; m_MaterialsInstanced = true; }
         }
 
         void InstanceMaterials()
@@ -103,8 +70,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds localBounds { get { return LocalBounds; } }
-
         internal static Bounds TransformBounds(Transform t, Bounds local)
         {
             Vector3 mn = local.min, mx = local.max;
@@ -116,61 +81,6 @@ namespace UnityEngine
             }
             return b;
         }
-
-        public void GetPropertyBlock(MaterialPropertyBlock dest) { if (dest != null && m_Block != null) dest.CopyFrom(m_Block); }
-        public void SetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            m_Block = properties == null ? null : new MaterialPropertyBlock();
-            if (properties != null) m_Block.CopyFrom(properties);
-        }
-        MaterialPropertyBlock m_Block;
-    }
-
-    public sealed class MaterialPropertyBlock
-    {
-        readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
-        public bool isEmpty { get { return m_Values.Count == 0; } }
-        public void Clear() { m_Values.Clear(); }
-        public void SetFloat(string name, float value) { m_Values[name] = value; }
-        public void SetColor(string name, Color value) { m_Values[name] = value; }
-        public void SetVector(string name, Vector4 value) { m_Values[name] = value; }
-        public void SetTexture(string name, Texture value) { m_Values[name] = value; }
-        public float GetFloat(string name) { object v; return m_Values.TryGetValue(name, out v) && v is float f ? f : 0f; }
-        public Color GetColor(string name) { object v; return m_Values.TryGetValue(name, out v) && v is Color c ? c : Color.clear; }
-        public Vector4 GetVector(string name) { object v; return m_Values.TryGetValue(name, out v) && v is Vector4 c ? c : Vector4.zero; }
-        public Texture GetTexture(string name) { object v; return m_Values.TryGetValue(name, out v) ? v as Texture : null; }
-        internal void CopyFrom(MaterialPropertyBlock other)
-        {
-            m_Values.Clear();
-            foreach (var kv in other.m_Values) m_Values[kv.Key] = kv.Value;
-        }
-    }
-
-    public struct SortingLayer
-    {
-        static readonly List<string> s_Names = new List<string> { "Default" };
-        public int id { get; private set; }
-        public string name { get { return IDToName(id); } }
-        public int value { get { return s_Names.IndexOf(name); } }
-        public static SortingLayer[] layers
-        {
-            get
-            {
-                SortingLayer[] r = new SortingLayer[s_Names.Count];
-                for (int i = 0; i < r.Length; i++) r[i] = new SortingLayer { id = i };
-                return r;
-            }
-        }
-        public static int NameToID(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return 0;
-            int i = s_Names.IndexOf(name);
-            if (i < 0) { s_Names.Add(name); i = s_Names.Count - 1; }
-            return i;
-        }
-        public static string IDToName(int id) { return id >= 0 && id < s_Names.Count ? s_Names[id] : "Default"; }
-        public static int GetLayerValueFromID(int id) { return id; }
-        public static int GetLayerValueFromName(string name) { return NameToID(name); }
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -180,16 +90,7 @@ namespace UnityEngine
         public bool flipX { get; set; }
         public bool flipY { get; set; }
         public SpriteDrawMode drawMode { get; set; }
-        public SpriteMaskInteraction maskInteraction { get; set; }
-        public SpriteSortPoint spriteSortPoint { get; set; }
-        public float adaptiveModeThreshold { get; set; } = 0.5f;
-        public bool tileMode { get; set; }
         Vector2 m_Size = Vector2.one;
-        public Vector2 size
-        {
-            get { return drawMode == SpriteDrawMode.Simple && sprite != null ? (Vector2)sprite.bounds.size : m_Size; }
-            set { m_Size = value; }
-        }
 
         internal override Material DefaultMaterial() { return new Material(Shader.Find("Sprites/Default")) { name = "Sprites-Default" }; }
 
@@ -210,7 +111,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
-        public Mesh additionalVertexStreams { get; set; }
         internal override Bounds LocalBounds
         {
             get
@@ -220,11 +120,6 @@ namespace UnityEngine
                 return base.LocalBounds;
             }
         }
-    }
-
-    public sealed class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh { get; set; }
     }
 
     public sealed class MeshFilter : Component
@@ -247,46 +142,15 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         List<Vector3> m_Positions = new List<Vector3>();
-        public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public LineAlignment alignment { get; set; }
-        public LineTextureMode textureMode { get; set; }
-        public AnimationCurve widthCurve { get; set; } = new AnimationCurve();
-        public Gradient colorGradient { get; set; } = new Gradient();
 
-        public int positionCount
-        {
-            get { return m_Positions.Count; }
-            set
-            {
-                while (m_Positions.Count < value) m_Positions.Add(Vector3.zero);
-                if (m_Positions.Count > value) m_Positions.RemoveRange(value, m_Positions.Count - value);
-            }
-        }
-        [Obsolete] public int numPositions { get { return positionCount; } set { positionCount = value; } }
-        [Obsolete] public void SetVertexCount(int count) { positionCount = count; }
-        [Obsolete] public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         [Obsolete] public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Count) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             m_Positions[index] = position;
-        }
-        public Vector3 GetPosition(int index) { return index >= 0 && index < m_Positions.Count ? m_Positions[index] : Vector3.zero; }
-        public void SetPositions(Vector3[] positions) { m_Positions = new List<Vector3>(positions ?? new Vector3[0]); }
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Math.Min(positions.Length, m_Positions.Count);
-            for (int i = 0; i < n; i++) positions[i] = m_Positions[i];
-            return n;
         }
 
         internal override Bounds LocalBounds
@@ -299,42 +163,5 @@ namespace UnityEngine
                 return b;
             }
         }
-    }
-
-    public sealed class TrailRenderer : Renderer
-    {
-        public float time { get; set; } = 5f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public float minVertexDistance { get; set; } = 0.1f;
-        public bool autodestruct { get; set; }
-        public bool emitting { get; set; } = true;
-        public int numCornerVertices { get; set; }
-        public int numCapVertices { get; set; }
-        public int positionCount { get { return 0; } }
-        public AnimationCurve widthCurve { get; set; } = new AnimationCurve();
-        public Gradient colorGradient { get; set; } = new Gradient();
-        public void Clear() { }
-    }
-
-    public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
-
-    public sealed class TextMesh : Component
-    {
-        public string text { get; set; } = "Hello World";
-        public Font font { get; set; }
-        public int fontSize { get; set; }
-        public FontStyle fontStyle { get; set; }
-        public float offsetZ { get; set; }
-        public TextAlignment alignment { get; set; }
-        public TextAnchor anchor { get; set; }
-        public float characterSize { get; set; } = 1f;
-        public float lineSpacing { get; set; } = 1f;
-        public float tabSize { get; set; } = 4f;
-        public bool richText { get; set; } = true;
-        public Color color { get; set; } = Color.white;
     }
 }

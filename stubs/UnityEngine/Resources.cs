@@ -5,12 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset { get { return m_Asset; } }
-    }
-
     public static class Resources
     {
         static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
@@ -168,65 +162,5 @@ namespace UnityEngine
             s_Cache[key] = o;
             return o;
         }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            Object[] all = LoadAll(path, typeof(T));
-            T[] r = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
-            return r;
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            Type type = systemTypeInstance ?? typeof(Object);
-            List<Object> result = new List<Object>();
-            string norm = Normalize(path);
-            string dir = norm.Length == 0 ? RootFolder : Path.Combine(RootFolder, norm);
-            List<string> files = new List<string>();
-            if (Directory.Exists(dir)) files.AddRange(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
-            else
-            {
-                string f = FindFile(norm, new[] { ".prefab" }) ?? FindFile(norm, s_TextExtensions);
-                if (f != null) files.Add(f);
-            }
-            files.Sort(StringComparer.Ordinal);
-            foreach (string f in files)
-            {
-                string rel = Path.GetRelativePath(RootFolder, f).Replace('\\', '/');
-                string ext = Path.GetExtension(rel);
-                string assetPath = rel.Substring(0, rel.Length - ext.Length);
-                Object o = null;
-                if (ext.Equals(".prefab", StringComparison.OrdinalIgnoreCase))
-                {
-                    if (type == typeof(Object) || type == typeof(GameObject)) o = LoadPrefab(assetPath);
-                    else if (typeof(Component).IsAssignableFrom(type)) { GameObject p = LoadPrefab(assetPath); o = p != null ? p.GetComponent(type) : null; }
-                }
-                else if (Array.IndexOf(s_TextExtensions, ext.ToLowerInvariant()) >= 0 && (type == typeof(Object) || type == typeof(TextAsset)))
-                    o = LoadText(assetPath);
-                if (o != null) result.Add(o);
-            }
-            return result.ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest r = new ResourceRequest { m_Asset = Load(path, type) };
-            r.Complete();
-            return r;
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfTypeAll<T>(); }
-        public static T GetBuiltinResource<T>(string path) where T : Object { return Load<T>(path); }
     }
 }

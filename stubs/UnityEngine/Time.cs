@@ -31,15 +31,10 @@ namespace UnityEngine
         }
 
         public static float time { get { return s_InFixedStep ? (float)s_FixedTime : (float)s_Time; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
         public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
-        public static float unscaledTime { get { return (float)s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return Engine.CurrentFrame > 0 ? FrameStep : 0f; } }
-        public static float fixedTime { get { return (float)s_FixedTime; } }
-        public static float fixedUnscaledTime { get { return (float)s_FixedTime; } }
         public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = value > 0f ? value : FrameStep; } }
         public static float fixedUnscaledDeltaTime { get { return s_FixedDeltaTime; } }
-        public static float smoothDeltaTime { get { return s_DeltaTime; } }
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale
         {
@@ -47,9 +42,7 @@ namespace UnityEngine
             set { s_TimeScale = value < 0f ? 0f : value; }
         }
         public static int frameCount { get { return Engine.CurrentFrame; } }
-        public static int renderedFrameCount { get { return Engine.CurrentFrame; } }
         public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
         public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep { get { return s_InFixedStep; } }
     }
 }

@@ -5,24 +5,11 @@ namespace XInputDotNetPure
 {
 	public struct GamePadState
 	{
-		// Layout of XINPUT_STATE, as the native plugin fills it.
+		// XINPUT_STATE as the native plugin fills it (only its first member, the packet number, is read here).
 		[StructLayout(LayoutKind.Sequential)]
 		public struct RawState
 		{
 			public uint dwPacketNumber;
-			public GamePad Gamepad;
-
-			[StructLayout(LayoutKind.Sequential)]
-			public struct GamePad
-			{
-				public ushort wButtons;
-				public byte bLeftTrigger;
-				public byte bRightTrigger;
-				public short sThumbLX;
-				public short sThumbLY;
-				public short sThumbRX;
-				public short sThumbRY;
-			}
 		}
 
 		private readonly bool isConnected;
@@ -34,9 +21,5 @@ namespace XInputDotNetPure
 			this.isConnected = isConnected;
 			this.packetNumber = isConnected ? rawState.dwPacketNumber : 0u;
 		}
-
-		public bool IsConnected { get { return isConnected; } }
-
-		public uint PacketNumber { get { return packetNumber; } }
 	}
 }

@@ -97,8 +97,7 @@ public class Main : MonoBehaviour
 
 	private bool _IsDemo()
 	{
-		return Array.IndexOf(Environment.GetCommandLineArgs(), _DEMO_ARGUMENT) >= 0
-			|| (UnityEngine.Player.args != null && Array.IndexOf(UnityEngine.Player.args, _DEMO_ARGUMENT) >= 0);
+		return Array.IndexOf(Environment.GetCommandLineArgs(), _DEMO_ARGUMENT) >= 0;
 	}
 
 	private void _HandleInitComplete(object result)

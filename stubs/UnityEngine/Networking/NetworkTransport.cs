@@ -554,7 +554,6 @@ namespace UnityEngine.Networking
 				}
 				if (now - conn.lastReceived > config.DisconnectTimeout * 5L)
 				{
-					System.Console.WriteLine("TRACE udp timeout host " + host.id + " conn " + conn.id);
 					host.connections.Remove(conn.id);
 					host.events.Enqueue(new TransportEvent { type = NetworkEventType.DisconnectEvent, connectionId = conn.id, error = (byte)NetworkError.Timeout });
 				}

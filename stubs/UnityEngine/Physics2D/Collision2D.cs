@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		// The other collider and its body.
 		public Collider2D collider { get { return m_Collider; } }
-		public Rigidbody2D rigidbody { get { return m_Rigidbody; } }
 
 		public GameObject gameObject
 		{

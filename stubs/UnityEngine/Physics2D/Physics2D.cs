@@ -22,11 +22,6 @@ namespace UnityEngine
 			s_Gravity = DefaultGravity;
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-		{
-			return Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
 		{
 			return Raycast(origin, direction, distance, DefaultRaycastLayers);
@@ -39,25 +34,10 @@ namespace UnityEngine
 			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
 		}
 
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
-		{
-			return RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
-		{
-			return RaycastAll(origin, direction, distance, DefaultRaycastLayers);
-		}
-
 		// Every hit along the ray, nearest first.
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			return _Cast(origin, Vector2.zero, direction, distance, layerMask).ToArray();
-		}
-
-		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction)
-		{
-			return BoxCastAll(origin, size, angle, direction, Mathf.Infinity, DefaultRaycastLayers);
 		}
 
 		public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance)

@@ -9,11 +9,6 @@ namespace UnityEngine
 		{
 		}
 
-		public PhysicsMaterial2D(string name)
-		{
-			this.name = name;
-		}
-
 		// Used by the stand-in's contact solver (tangential damping of resting bodies).
 		public float friction
 		{

@@ -18,13 +18,6 @@ namespace UnityEngine
 
 		public Collider2D collider { get { return m_Collider; } }
 		public Vector2 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector2 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-
-		public static implicit operator bool(RaycastHit2D hit)
-		{
-			return hit.m_Collider != null;
-		}
 	}
 }

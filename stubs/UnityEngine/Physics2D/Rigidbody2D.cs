@@ -62,11 +62,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddForceAtPosition(Vector2 force, Vector2 position)
-		{
-			AddForceAtPosition(force, position, ForceMode2D.Force);
-		}
-
 		public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode)
 		{
 			if (m_IsKinematic)
