@@ -169,22 +169,30 @@ namespace UnityEngine
             if (s_QuitRequested && !s_QuitDone) DoQuit();
         }
 
-        // Real-time pacing for runs that must share time with other processes (two games meeting online):
-        // the environment setting UNITY_STANDIN_REALTIME=1 keeps 60 frames to a real second; off by default.
-        static readonly bool s_Realtime = Environment.GetEnvironmentVariable("UNITY_STANDIN_REALTIME") == "1";
+        // Real-time pacing for runs that must share time with other processes (two games meeting online): the
+        // environment setting UNITY_STANDIN_REALTIME=1 keeps 60 frames to a real second (2 = twice as fast, and so on);
+        // off by default.
+        static readonly double s_RealtimeSpeed = ReadRealtimeSpeed();
         static System.Diagnostics.Stopwatch s_PaceClock;
         static long s_PacedFrames;
+
+        static double ReadRealtimeSpeed()
+        {
+            double speed;
+            string setting = Environment.GetEnvironmentVariable("UNITY_STANDIN_REALTIME");
+            return double.TryParse(setting, NumberStyles.Float, CultureInfo.InvariantCulture, out speed) && speed > 0 ? speed : 0;
+        }
 
         static void PaceFrame()
         {
             if (s_PaceClock == null) s_PaceClock = System.Diagnostics.Stopwatch.StartNew();
-            long ahead = ++s_PacedFrames * 1000 / 60 - s_PaceClock.ElapsedMilliseconds;
+            long ahead = (long)(++s_PacedFrames * 1000 / (60 * s_RealtimeSpeed)) - s_PaceClock.ElapsedMilliseconds;
             if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
         }
 
         static void RunFrame()
         {
-            if (s_Realtime) PaceFrame();
+            if (s_RealtimeSpeed > 0) PaceFrame();
             Engine.BeginFrame();
             if (s_RequestedFrames > 0) s_RequestedFrames--;
             // scene loads asked for between frames (boot, tests) happen as the frame starts; those asked for

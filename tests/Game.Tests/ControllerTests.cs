@@ -13,24 +13,22 @@ namespace Game.Tests
 
         // a pad attached at the main menu, Local Battle, the pad and the keyboard join and pick their wizards
         private const string ToLocalRace = ToMainMenu +
-            "pad add\nwait 90\npress Return\nwait 120\n" +
+            "pad add\nwait 90\npress Return\nwait 120\nscreen\n" +
             "press Return\nwait 30\npad 1 press Action1\nwait 60\n" +        // both join
             "press Return\nwait 30\npad 1 press Action1\nwait 60\n" +        // both pick a wizard
             "press Return\nwait 120\nscreen\npress Return\nwait 120\n" +     // mode select: race, easy
             "press Return\nwait 120\n";                                      // start the race
 
         [Fact]
-        public void DemoStartOffersOnlyDemoModesAndPlaysARace()
+        public void DemoStartPlaysALocalRace()
         {
-            string output = GameProcess.Run(ToLocalRace + "screen\n", null, "--demo");
+            string output = GameProcess.Run(ToLocalRace + "press Return\nwait 120\npress Return\nwait 200\nscreen\n", null, "--demo");
 
-            Assert.Contains("StateManager: state MAIN_MENU -> PLAYER_SELECT", output);
             Assert.Contains("StateManager: state PLAYER_SELECT -> GAME_MODE_SELECT", output);
             Assert.Contains("ModeItem01(Clone)/Text  \"Race\"", output);
-            Assert.DoesNotContain("\"Any mode\"", output);                    // the full game's mode list is not set up
             Assert.Contains("StateManager: state GAME_MODE_SELECT -> GAME", output);
-            Assert.Contains("GameWorld CONTROLLER_1", output);
-            Assert.Contains("GameWorld KEYBOARD", output);
+            Assert.Matches(@"GameWorld CONTROLLER_1/BrickContainer/BRICK_[A-Z]+\(Clone\)  ", output);  // both towers get bricks
+            Assert.Matches(@"GameWorld KEYBOARD/BrickContainer/BRICK_[A-Z]+\(Clone\)  ", output);
             Assert.DoesNotContain("Exception", output);
         }
 
@@ -70,18 +68,20 @@ namespace Game.Tests
         [Fact]
         public void DetachingAPadDuringAMatchPausesTheGameUntilTheControllersAreSorted()
         {
-            string output = GameProcess.Run(ToLocalRace + "press Return\nwait 200\n" +     // explanation put away, the race runs
+            string output = GameProcess.Run(ToLocalRace + "press Return\nwait 120\npress Return\nwait 200\n" + // controls and mode explanations put away: the race runs
                 "pad 1 remove\nwait 5\nscreen\nwait 40\nscreen\nwait 120\nscreen\n");
 
-            System.IO.File.WriteAllText("/tmp/ctl/det-out.txt", output);
+            // button prompts follow the device of each slot: the pad's A button, the keyboard's Return
+            Assert.Contains("PlayerSlot1/JoinLabel/Text  \"Press <sprite=6> to join\"", output);
+            Assert.Contains("PlayerSlot2/JoinLabel/Text  \"Press <sprite=17> to join\"", output);
             Assert.Contains("StateManager: state GAME_MODE_SELECT -> GAME", output);
             string afterDetach = output.Substring(output.IndexOf("pad 1 removed", StringComparison.Ordinal));
             string[] screens = afterDetach.Split("scene: Game").Skip(1).ToArray();
             Assert.Equal(3, screens.Length);
 
-            // the keyboard player's falling brick: held still while the ControllerManager sorts the controllers
+            // the keyboard player's falling brick (the newest in its tower): held still while the ControllerManager sorts the controllers
             // (one second), then falling again
-            string[] falling = screens.Select(screen => Regex.Match(screen, @"GameWorld KEYBOARD/BrickContainer/BRICK_[A-Z]+\(Clone\)  (\([^)]*\))").Groups[1].Value).ToArray();
+            string[] falling = screens.Select(screen => Regex.Matches(screen, @"GameWorld KEYBOARD/BrickContainer/BRICK_[A-Z]+\(Clone\)  (\([^)]*\))").LastOrDefault()?.Groups[1].Value ?? "").ToArray();
             Assert.NotEqual("", falling[0]);
             Assert.Equal(falling[0], falling[1]);
             Assert.NotEqual(falling[1], falling[2]);

@@ -19,6 +19,12 @@ namespace Game.Tests
 
         public static string Run(string script, string dataDir = null, params string[] extraArgs)
         {
+            return Run(script, dataDir, null, extraArgs);
+        }
+
+        // The same with environment settings for the game (e.g. the Steam stand-in's port, real-time pacing).
+        public static string Run(string script, string dataDir, System.Collections.Generic.IDictionary<string, string> environment, params string[] extraArgs)
+        {
             dataDir = dataDir ?? NewDataFolder();
             var info = new ProcessStartInfo("dotnet")
             {
@@ -32,6 +38,10 @@ namespace Game.Tests
             info.ArgumentList.Add("--data");
             info.ArgumentList.Add(dataDir);
             foreach (string arg in extraArgs) info.ArgumentList.Add(arg);
+            if (environment != null)
+            {
+                foreach (var setting in environment) info.Environment[setting.Key] = setting.Value;
+            }
             using (Process process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();

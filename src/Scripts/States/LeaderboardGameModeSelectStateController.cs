@@ -112,6 +112,8 @@ public class LeaderboardGameModeSelectStateController : AbstractMenuStateControl
         _friendsFailed = false;
         _globalFailed = false;
         _notLoggedIn = false;
+        _globalEntries = null;
+        _friendsEntries = null;
 
         _spinner = GameObject.Find("Spinner");
         _errorField = GameObject.Find("Errors").GetComponent<TextMeshProUGUI>();

@@ -393,19 +393,25 @@ namespace UnityEngine.Networking
 			s_UnspawnHandlers.Clear();
 		}
 
-		/// <summary>Destroys every object this client spawned (through the unspawn handler where one was used).</summary>
+		/// <summary>
+		/// Destroys every object this client knows (through its asset's unspawn handler if it has one), as UNET does: with
+		/// Object.Destroy, so the objects go at the end of the frame (a host's objects leave the server then too).
+		/// </summary>
 		public static void DestroyAllClientObjects()
 		{
 			foreach (KeyValuePair<NetworkInstanceId, NetworkIdentity> kv in new List<KeyValuePair<NetworkInstanceId, NetworkIdentity>>(s_Objects))
 			{
 				NetworkIdentity uv = kv.Value;
 				if (uv == null || uv.gameObject == null) continue;
-				if (NetworkServer.active && NetworkServer.objects.ContainsKey(kv.Key))
+				UnSpawnDelegate unspawn;
+				if (uv.assetId.IsValid() && s_UnspawnHandlers.TryGetValue(uv.assetId, out unspawn))
 				{
-					NetworkServer.Destroy(uv.gameObject);
-					continue;
+					unspawn(uv.gameObject);
 				}
-				_DestroyClientObject(kv.Key, uv);
+				else
+				{
+					Object.Destroy(uv.gameObject);
+				}
 			}
 			s_Objects.Clear();
 			s_SpawnedWithHandler.Clear();

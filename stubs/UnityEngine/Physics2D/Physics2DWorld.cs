@@ -390,7 +390,12 @@ namespace UnityEngine
 				s.collider.GetWorldBox(out s.min, out s.max);
 				shapes.Add(s);
 			}
-			shapes.Sort((p, q) => p.min.x.CompareTo(q.min.x));
+			// sweep along the axis the shapes spread most on (a tower is tall and narrow)
+			float loX = float.MaxValue, hiX = float.MinValue, loY = float.MaxValue, hiY = float.MinValue;
+			foreach (Shape s in shapes) { loX = Mathf.Min(loX, s.min.x); hiX = Mathf.Max(hiX, s.min.x); loY = Mathf.Min(loY, s.min.y); hiY = Mathf.Max(hiY, s.min.y); }
+			bool alongY = hiY - loY > hiX - loX;
+			if (alongY) shapes.Sort((p, q) => p.min.y.CompareTo(q.min.y));
+			else shapes.Sort((p, q) => p.min.x.CompareTo(q.min.x));
 
 			Dictionary<long, Contact> current = new Dictionary<long, Contact>();
 			for (int i = 0; i < shapes.Count; i++)
@@ -399,7 +404,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < shapes.Count; j++)
 				{
 					Shape b = shapes[j];
-					if (b.min.x > a.max.x + ContactGap) break;
+					if (alongY ? b.min.y > a.max.y + ContactGap : b.min.x > a.max.x + ContactGap) break;
 					if (a.body == b.body) continue;   // same body, or two static colliders
 					bool trigger = a.collider.isTrigger || b.collider.isTrigger;
 					if (!trigger)

@@ -52,7 +52,7 @@ public class SteamNetworkTransportTunnel : ICleanup
 
     public event System.Action<SteamNetworkTransportTunnel> error;
 
-    private static bool _enableLogging = true;
+    private static bool _enableLogging = false;
 
     /* -- public methods -- */
 
