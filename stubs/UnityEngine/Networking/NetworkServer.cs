@@ -227,20 +227,23 @@ namespace UnityEngine.Networking
 			s_ServerPort = -1;
 		}
 
+		/// <summary>Closes every connection, as UNET does: no disconnect handlers run here (the server is going away).</summary>
 		public static void DisconnectAll()
 		{
-			foreach (NetworkConnection conn in new List<NetworkConnection>(s_Connections))
+			for (int i = 0; i < s_Connections.Count; i++)
 			{
-				if (conn == null) continue;
-				if (conn == s_LocalConnection) continue;
+				NetworkConnection conn = s_Connections[i];
+				if (conn == null || conn == s_LocalConnection) continue;
 				conn.Disconnect();
-				_OnDisconnected(conn);
+				conn.RemoveObservers();
+				conn.Dispose();
+				s_Connections[i] = null;
 			}
 			if (s_LocalConnection != null)
 			{
 				NetworkConnection local = s_LocalConnection;
 				local.Disconnect();
-				_OnDisconnected(local);
+				local.RemoveObservers();
 				RemoveLocalClient();
 			}
 		}

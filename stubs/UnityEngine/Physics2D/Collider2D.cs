@@ -52,10 +52,21 @@ namespace UnityEngine
 			get { return Vector2.zero; }
 		}
 
+		// The last world box worked out, and what it was worked out from.
+		private int m_BoxVersion = -1;
+		private Vector2 m_BoxOffset, m_BoxSize, m_BoxMin, m_BoxMax;
+
 		internal void GetWorldBox(out Vector2 min, out Vector2 max)
 		{
 			Transform t = transform;
-			Vector2 half = LocalSize * 0.5f;
+			Vector2 size = LocalSize;
+			if (m_BoxVersion == Transform.s_Version && m_BoxOffset.Equals(m_Offset) && m_BoxSize.Equals(size) && t != null)
+			{
+				min = m_BoxMin;
+				max = m_BoxMax;
+				return;
+			}
+			Vector2 half = size * 0.5f;
 			Vector2 c = m_Offset;
 			if (t == null)
 			{
@@ -63,13 +74,17 @@ namespace UnityEngine
 				max = c + half;
 				return;
 			}
-			Matrix4x4 m = t.localToWorldMatrix;
-			Vector2 p0 = m.MultiplyPoint3x4(new Vector3(c.x - half.x, c.y - half.y, 0f));
-			Vector2 p1 = m.MultiplyPoint3x4(new Vector3(c.x + half.x, c.y - half.y, 0f));
-			Vector2 p2 = m.MultiplyPoint3x4(new Vector3(c.x - half.x, c.y + half.y, 0f));
-			Vector2 p3 = m.MultiplyPoint3x4(new Vector3(c.x + half.x, c.y + half.y, 0f));
+			Vector2 p0 = t.TransformPoint(new Vector3(c.x - half.x, c.y - half.y, 0f));
+			Vector2 p1 = t.TransformPoint(new Vector3(c.x + half.x, c.y - half.y, 0f));
+			Vector2 p2 = t.TransformPoint(new Vector3(c.x - half.x, c.y + half.y, 0f));
+			Vector2 p3 = t.TransformPoint(new Vector3(c.x + half.x, c.y + half.y, 0f));
 			min = new Vector2(Mathf.Min(Mathf.Min(p0.x, p1.x), Mathf.Min(p2.x, p3.x)), Mathf.Min(Mathf.Min(p0.y, p1.y), Mathf.Min(p2.y, p3.y)));
 			max = new Vector2(Mathf.Max(Mathf.Max(p0.x, p1.x), Mathf.Max(p2.x, p3.x)), Mathf.Max(Mathf.Max(p0.y, p1.y), Mathf.Max(p2.y, p3.y)));
+			m_BoxVersion = Transform.s_Version;
+			m_BoxOffset = m_Offset;
+			m_BoxSize = size;
+			m_BoxMin = min;
+			m_BoxMax = max;
 		}
 
 		internal override void OnEngineAttach()

@@ -18,6 +18,7 @@ public class SurvivalGameModeFactory : AbstractGameModeFactory
         brickPickerFactory = new SharedRandomNamedBrickPickerFactory(null, -1, totalBricks);
         brickDroppedCheckerFactory = new BrickDroppedCheckerFactory();
         floorFactory = new FloorFactory("FLOOR_LWS", 12.5f);
+        ambientAudio = new string[] { "AMBIENCE_GHOSTS" };
         backgroundsFactory = new BackgroundsFactory(new Type[] { typeof(SurvivalBackground), typeof(SurvivalForeground), typeof(WinnerHighlightBackground), typeof(LoserHighlightBackground), typeof(MistForeground) });
     }
 

@@ -10,7 +10,7 @@ public class InitLeaderBoardsCommand : AbstractCommand {
 		LeaderBoardManager leaderBoardManager = Singleton<LeaderBoardManager>.instance;
 
 		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 0, 0 ) );
-		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 1, _START_ELO_SCORE ) );
+		leaderBoardManager.RegisterLeaderboard ( new SteamLeaderboard ( 1, _START_ELO_SCORE, true, true ) );
 
 		OnScreenLog.Add ( "Leaderboards initialised" );
 		_CommandDone ( SUCCESS, null );
