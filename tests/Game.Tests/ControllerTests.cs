@@ -66,10 +66,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DetachingAPadDuringAMatchPausesTheGameUntilTheControllersAreSorted()
+        public void DetachingAPlayersPadDuringAMatchPausesTheGameUntilTheDisconnectPopupIsClosed()
         {
             string output = GameProcess.Run(ToLocalRace + "press Return\nwait 120\npress Return\nwait 200\n" + // controls and mode explanations put away: the race runs
-                "pad 1 remove\nwait 5\nscreen\nwait 40\nscreen\nwait 120\nscreen\n");
+                "pad 1 remove\nwait 5\nscreen\nwait 120\nscreen\npress Return\nwait 60\nscreen\n");
 
             // button prompts follow the device of each slot: the pad's A button, the keyboard's Return
             Assert.Contains("PlayerSlot1/JoinLabel/Text  \"Press <sprite=6> to join\"", output);
@@ -79,8 +79,9 @@ namespace Game.Tests
             string[] screens = afterDetach.Split("scene: Game").Skip(1).ToArray();
             Assert.Equal(3, screens.Length);
 
-            // the keyboard player's falling brick (the newest in its tower): held still while the ControllerManager sorts the controllers
-            // (one second), then falling again
+            // the pad of a player in the match: the disconnect popup, the game held still until OK (Return) closes it
+            Assert.Contains("Description  \"The controller XBox 360 Controller was disconnected. Please reconnect it.\"", screens[1]);
+            Assert.DoesNotContain("MessagePopup", screens[2]);
             string[] falling = screens.Select(screen => Regex.Matches(screen, @"GameWorld KEYBOARD/BrickContainer/BRICK_[A-Z]+\(Clone\)  (\([^)]*\))").LastOrDefault()?.Groups[1].Value ?? "").ToArray();
             Assert.NotEqual("", falling[0]);
             Assert.Equal(falling[0], falling[1]);

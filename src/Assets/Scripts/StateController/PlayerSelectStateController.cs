@@ -159,6 +159,8 @@ public class PlayerSelectStateController : AbstractMenuStateController
 		{
 			inputs.Add(controllerIds[slot]);
 			wizards.Add(wizardIds[slot]);
+			// the players' controllers keep their slots: losing one now is a disconnect
+			MonoBehaviourSingleton<ControllerManager>.instance.LockControllerSlotById(controllerIds[slot]);
 		}
 
 		this._gameSetup.inputs = inputs.ToArray();
