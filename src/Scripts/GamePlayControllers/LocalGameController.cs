@@ -274,6 +274,12 @@ public class LocalGameController : AbstractGameController
         {
             this._roofController.Inject( injectable );
         }
+
+        // The roof triggers (ROOF_SPAWNED, ROOF_PLACED) listen to this player's roof controller
+        if ( injectable is IRoofControllerInjectable && this._roofController != null )
+        {
+            ( (IRoofControllerInjectable)injectable ).SetRoofController( this._roofController );
+        }
     }
 
     /// <summary>
