@@ -227,7 +227,6 @@ namespace UnityEngine
             rt.m_LocalPosition = old.m_LocalPosition;
             rt.m_LocalRotation = old.m_LocalRotation;
             rt.m_LocalScale = old.m_LocalScale;
-            Transform.s_Version++;
             rt.m_Parent = old.m_Parent;
             if (old.m_Parent != null)
             {
@@ -733,7 +732,6 @@ namespace UnityEngine
             gt.m_LocalPosition = st.m_LocalPosition;
             gt.m_LocalRotation = st.m_LocalRotation;
             gt.m_LocalScale = st.m_LocalScale;
-            Transform.s_Version++;
             map[st] = gt;
             for (int i = 1; i < src.m_Components.Count; i++)
             {

@@ -359,8 +359,14 @@ namespace UnityEngine
             StringBuilder sb = new StringBuilder();
             sb.Append("scene: ").Append(SceneManagement.SceneManager.GetActiveScene().name).Append('\n');
             foreach (GameObject root in Engine.Roots.ToArray())
-                if (!root.m_Destroyed && root.activeInHierarchy) AppendObject(sb, root, root.name);
+                if (!root.m_Destroyed && root.activeInHierarchy && !Flat(root.m_Transform)) AppendObject(sb, root, root.name);
             return sb.ToString();
+        }
+
+        // An object scaled to nothing on x or y (a hidden heart, say) shows nothing, nor do its children.
+        static bool Flat(Transform t)
+        {
+            return t.m_LocalScale.x == 0f || t.m_LocalScale.y == 0f;
         }
 
         static void AppendObject(StringBuilder sb, GameObject go, string path)
@@ -382,7 +388,7 @@ namespace UnityEngine
               .Append(pos.y.ToString("0.##", CultureInfo.InvariantCulture)).Append(", ")
               .Append(pos.z.ToString("0.##", CultureInfo.InvariantCulture)).Append(")\n");
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
-                if (!child.m_GameObject.m_Destroyed && child.m_GameObject.m_ActiveSelf)
+                if (!child.m_GameObject.m_Destroyed && child.m_GameObject.m_ActiveSelf && !Flat(child))
                     AppendObject(sb, child.m_GameObject, path + "/" + child.m_GameObject.name);
         }
     }

@@ -17,15 +17,17 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        // Counts every change of any transform: world boxes worked out at the same count still hold.
+        // Counts every change of any transform; m_Stamp is the count at this transform's last change (or its making).
+        // A world box worked out at count N still holds while no transform on its chain has a stamp above N.
         internal static int s_Version;
+        internal int m_Stamp = ++s_Version;
 
         public bool hasChanged { get; set; }
 
         // ---- local -------------------------------------------------------------------------------
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; hasChanged = true; s_Version++; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.Normalized(); hasChanged = true; s_Version++; } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; hasChanged = true; s_Version++; } }
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; hasChanged = true; m_Stamp = ++s_Version; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.Normalized(); hasChanged = true; m_Stamp = ++s_Version; } }
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; hasChanged = true; m_Stamp = ++s_Version; } }
         public Vector3 localEulerAngles
         {
             get { return m_LocalRotation.eulerAngles; }
@@ -141,7 +143,7 @@ namespace UnityEngine
                 m_LocalScale = DivideScale(ws, ps);
             }
             hasChanged = true;
-            s_Version++;
+            m_Stamp = ++s_Version;
             if (p != null && p.m_GameObject.m_IsAsset != go.m_IsAsset) MarkAsset(this, p.m_GameObject.m_IsAsset);
             if (!go.m_IsAsset) Engine.RefreshActivation(go);
         }

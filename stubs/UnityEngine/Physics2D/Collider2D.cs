@@ -60,7 +60,7 @@ namespace UnityEngine
 		{
 			Transform t = transform;
 			Vector2 size = LocalSize;
-			if (m_BoxVersion == Transform.s_Version && m_BoxOffset.Equals(m_Offset) && m_BoxSize.Equals(size) && t != null)
+			if (t != null && _BoxHolds(t) && m_BoxOffset.Equals(m_Offset) && m_BoxSize.Equals(size))
 			{
 				min = m_BoxMin;
 				max = m_BoxMax;
@@ -80,9 +80,22 @@ namespace UnityEngine
 			Vector2 p3 = t.TransformPoint(new Vector3(c.x + half.x, c.y + half.y, 0f));
 			min = new Vector2(Mathf.Min(Mathf.Min(p0.x, p1.x), Mathf.Min(p2.x, p3.x)), Mathf.Min(Mathf.Min(p0.y, p1.y), Mathf.Min(p2.y, p3.y)));
 			max = new Vector2(Mathf.Max(Mathf.Max(p0.x, p1.x), Mathf.Max(p2.x, p3.x)), Mathf.Max(Mathf.Max(p0.y, p1.y), Mathf.Max(p2.y, p3.y)));
+			KeepBox(min, max);
+		}
+
+		private bool _BoxHolds(Transform t)
+		{
+			for (; t != null; t = t.m_Parent)
+				if (t.m_Stamp > m_BoxVersion) return false;
+			return true;
+		}
+
+		// The physics step moved the collider's body: its box, moved along, is the world box now.
+		internal void KeepBox(Vector2 min, Vector2 max)
+		{
 			m_BoxVersion = Transform.s_Version;
 			m_BoxOffset = m_Offset;
-			m_BoxSize = size;
+			m_BoxSize = LocalSize;
 			m_BoxMin = min;
 			m_BoxMax = max;
 		}

@@ -221,6 +221,7 @@ namespace UnityEngine
 			{
 				shapes[i].min += delta;
 				shapes[i].max += delta;
+				shapes[i].collider.KeepBox(shapes[i].min, shapes[i].max);
 			}
 		}
 
@@ -407,13 +408,10 @@ namespace UnityEngine
 					if (alongY ? b.min.y > a.max.y + ContactGap : b.min.x > a.max.x + ContactGap) break;
 					if (a.body == b.body) continue;   // same body, or two static colliders
 					bool trigger = a.collider.isTrigger || b.collider.isTrigger;
-					if (!trigger)
-					{
-						// Collision messages need a dynamic body on one side.
-						bool dynamicA = a.body != null && !a.body.isKinematic;
-						bool dynamicB = b.body != null && !b.body.isKinematic;
-						if (!dynamicA && !dynamicB) continue;
-					}
+					// Collision and trigger messages need a dynamic body on one side (Box2D makes no other contacts).
+					bool dynamicA = a.body != null && !a.body.isKinematic;
+					bool dynamicB = b.body != null && !b.body.isKinematic;
+					if (!dynamicA && !dynamicB) continue;
 					float gap = trigger ? TriggerGap : ContactGap;
 					Vector2 o = Overlap(a, b);
 					if (o.x < -gap || o.y < -gap) continue;
