@@ -99,7 +99,6 @@ namespace Steamworks
 
 	public abstract class Callback
 	{
-		public abstract bool IsGameServer { get; }
 		internal abstract void Dispatch(object value);
 	}
 
@@ -116,18 +115,11 @@ namespace Steamworks
 			return new Callback<T>(func, bGameServer: false);
 		}
 
-		public static Callback<T> CreateGameServer(DispatchDelegate func)
-		{
-			return new Callback<T>(func, bGameServer: true);
-		}
-
 		public Callback(DispatchDelegate func, bool bGameServer = false)
 		{
 			m_bGameServer = bGameServer;
 			Register(func);
 		}
-
-		public override bool IsGameServer { get { return m_bGameServer; } }
 
 		public void Register(DispatchDelegate func)
 		{
@@ -199,8 +191,6 @@ namespace Steamworks
 			m_hAPICall = SteamAPICall_t.Invalid;
 			CallbackDispatcher.Untrack(this);
 		}
-
-		public void SetGameserverFlag() { }
 
 		public void Dispose()
 		{

@@ -24,16 +24,6 @@ namespace Steamworks
 			SteamClientState.Shutdown();
 		}
 
-		public static bool RestartAppIfNecessary(AppId_t unOwnAppID)
-		{
-			return false;
-		}
-
-		public static bool IsSteamRunning()
-		{
-			return SteamClientState.initialized;
-		}
-
 		/// <summary>Hands out queued callbacks and finished call results; also polls the loopback network.</summary>
 		public static void RunCallbacks()
 		{

@@ -69,16 +69,6 @@ namespace Steamworks
 			return _subscribed.Contains(appID.m_AppId);
 		}
 
-		public static bool BIsDlcInstalled(AppId_t appID)
-		{
-			return _subscribed.Contains(appID.m_AppId);
-		}
-
-		public static string GetCurrentGameLanguage()
-		{
-			return "english";
-		}
-
 		private static void _LoadCatalogue()
 		{
 			if (_catalogueLoaded) return;

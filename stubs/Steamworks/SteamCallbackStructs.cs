@@ -5,27 +5,14 @@ namespace Steamworks
 	public struct GameOverlayActivated_t { public byte m_bActive; }
 	public struct PersonaStateChange_t { public ulong m_ulSteamID; public EPersonaChange m_nChangeFlags; }
 	public struct GameLobbyJoinRequested_t { public CSteamID m_steamIDLobby; public CSteamID m_steamIDFriend; }
-	public struct GameRichPresenceJoinRequested_t { public CSteamID m_steamIDFriend; public string m_rgchConnect; }
 
 	// User
 	public struct SteamServersConnected_t { }
 	public struct SteamServerConnectFailure_t { public EResult m_eResult; public bool m_bStillRetrying; }
-	public struct SteamServersDisconnected_t { public EResult m_eResult; }
 
 	// Networking (P2P)
 	public struct P2PSessionRequest_t { public CSteamID m_steamIDRemote; }
 	public struct P2PSessionConnectFail_t { public CSteamID m_steamIDRemote; public byte m_eP2PSessionError; }
-	public struct P2PSessionState_t
-	{
-		public byte m_bConnectionActive;
-		public byte m_bConnecting;
-		public byte m_eP2PSessionError;
-		public byte m_bUsingRelay;
-		public int m_nBytesQueuedForSend;
-		public int m_nPacketsQueuedForSend;
-		public uint m_nRemoteIP;
-		public ushort m_nRemotePort;
-	}
 
 	// User stats / achievements
 	public struct UserStatsReceived_t { public ulong m_nGameID; public EResult m_eResult; public CSteamID m_steamIDUser; }
@@ -33,10 +20,7 @@ namespace Steamworks
 	public struct UserAchievementStored_t
 	{
 		public ulong m_nGameID;
-		public bool m_bGroupAchievement;
 		public string m_rgchAchievementName;
-		public uint m_nCurProgress;
-		public uint m_nMaxProgress;
 	}
 
 	// Leaderboards
@@ -64,9 +48,6 @@ namespace Steamworks
 		public int m_cDetails;
 		public UGCHandle_t m_hUGC;
 	}
-
-	// Apps
-	public struct DlcInstalled_t { public AppId_t m_nAppID; }
 
 	// Matchmaking (lobbies)
 	public struct LobbyCreated_t { public EResult m_eResult; public ulong m_ulSteamIDLobby; }

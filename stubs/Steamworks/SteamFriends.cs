@@ -41,11 +41,6 @@ namespace Steamworks
 			return SteamClientState.initialized ? SteamClientState.personaName : string.Empty;
 		}
 
-		public static EPersonaState GetPersonaState()
-		{
-			return SteamClientState.initialized ? EPersonaState.k_EPersonaStateOnline : EPersonaState.k_EPersonaStateOffline;
-		}
-
 		public static string GetFriendPersonaName(CSteamID steamIDFriend)
 		{
 			return _FindName(steamIDFriend) ?? UNKNOWN_NAME;
@@ -70,29 +65,9 @@ namespace Steamworks
 			return true;
 		}
 
-		public static int GetSmallFriendAvatar(CSteamID steamIDFriend)
-		{
-			return SteamUtils.AvatarImage(steamIDFriend, 32);
-		}
-
 		public static int GetMediumFriendAvatar(CSteamID steamIDFriend)
 		{
 			return SteamUtils.AvatarImage(steamIDFriend, 64);
-		}
-
-		public static int GetLargeFriendAvatar(CSteamID steamIDFriend)
-		{
-			return SteamUtils.AvatarImage(steamIDFriend, 184);
-		}
-
-		public static int GetFriendCount(EFriendFlags iFriendFlags)
-		{
-			return 0;
-		}
-
-		public static CSteamID GetFriendByIndex(int iFriend, EFriendFlags iFriendFlags)
-		{
-			return CSteamID.Nil;
 		}
 
 		public static bool HasFriend(CSteamID steamIDFriend, EFriendFlags iFriendFlags)
@@ -105,34 +80,14 @@ namespace Steamworks
 			_LogOverlay("dialog '" + pchDialog + "'");
 		}
 
-		public static void ActivateGameOverlayToUser(string pchDialog, CSteamID steamID)
-		{
-			_LogOverlay("dialog '" + pchDialog + "' for user " + steamID);
-		}
-
 		public static void ActivateGameOverlayToWebPage(string pchURL)
 		{
 			_LogOverlay("web page " + pchURL);
 		}
 
-		public static void ActivateGameOverlayToStore(AppId_t nAppID, EOverlayToStoreFlag eFlag)
-		{
-			_LogOverlay("store page of app " + nAppID);
-		}
-
 		public static void ActivateGameOverlayInviteDialog(CSteamID steamIDLobby)
 		{
 			_LogOverlay("invite dialog for lobby " + steamIDLobby);
-		}
-
-		/// <summary>
-		/// For tests: the local user accepted an invite to a lobby (as if through the Steam overlay or a friend's
-		/// "join game"): a GameLobbyJoinRequested_t follows on the next SteamAPI.RunCallbacks().
-		/// </summary>
-		public static void TestRequestLobbyJoin(CSteamID steamIDLobby, CSteamID steamIDFriend)
-		{
-			SteamMatchmaking.NoteInvite(steamIDLobby.m_SteamID);
-			CallbackDispatcher.Post(new GameLobbyJoinRequested_t { m_steamIDLobby = steamIDLobby, m_steamIDFriend = steamIDFriend });
 		}
 
 		private static void _LogOverlay(string what)

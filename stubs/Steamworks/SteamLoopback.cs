@@ -257,10 +257,5 @@ namespace Steamworks
 				}
 			}
 		}
-
-		internal static string Utf8(byte[] bytes)
-		{
-			return Encoding.UTF8.GetString(bytes);
-		}
 	}
 }

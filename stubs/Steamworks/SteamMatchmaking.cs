@@ -555,10 +555,6 @@ namespace Steamworks
 			_resultCount = cMaxResults;
 		}
 
-		public static void AddRequestLobbyListCompatibleMembersFilter(CSteamID steamIDLobby)
-		{
-		}
-
 		private static bool _Passes(Lobby lobby, Filter f)
 		{
 			string value;
@@ -650,15 +646,6 @@ namespace Steamworks
 			return iLobby >= 0 && iLobby < _lastList.Count ? new CSteamID(_lastList[iLobby]) : CSteamID.Nil;
 		}
 
-		/// <summary>Asks for a lobby's data: LobbyDataUpdate_t follows (m_bSuccess 0 if the lobby does not exist).</summary>
-		public static bool RequestLobbyData(CSteamID steamIDLobby)
-		{
-			if (!steamIDLobby.IsLobby()) return false;
-			Lobby lobby = _Read(steamIDLobby.m_SteamID);
-			CallbackDispatcher.Post(new LobbyDataUpdate_t { m_ulSteamIDLobby = steamIDLobby.m_SteamID, m_ulSteamIDMember = steamIDLobby.m_SteamID, m_bSuccess = (byte)(lobby != null ? 1 : 0) });
-			return true;
-		}
-
 		// ---------- lobby state ----------
 
 		private static Lobby _View(CSteamID steamIDLobby)
@@ -719,16 +706,6 @@ namespace Steamworks
 			return lobby == null ? CSteamID.Nil : new CSteamID(lobby.owner);
 		}
 
-		public static bool SetLobbyOwner(CSteamID steamIDLobby, CSteamID steamIDNewOwner)
-		{
-			return _ChangeAsMember(steamIDLobby, true, l =>
-			{
-				if (!l.members.Contains(steamIDNewOwner.m_SteamID)) return false;
-				l.owner = steamIDNewOwner.m_SteamID;
-				return true;
-			});
-		}
-
 		public static string GetLobbyData(CSteamID steamIDLobby, string pchKey)
 		{
 			Lobby lobby = _View(steamIDLobby);
@@ -754,85 +731,6 @@ namespace Steamworks
 			return _joined.TryGetValue(steamIDLobby.m_SteamID, out lobby) && lobby.owner == _Me;
 		}
 
-		public static bool DeleteLobbyData(CSteamID steamIDLobby, string pchKey)
-		{
-			return _ChangeAsMember(steamIDLobby, true, l => l.data.Remove(pchKey));
-		}
-
-		public static int GetLobbyDataCount(CSteamID steamIDLobby)
-		{
-			Lobby lobby = _View(steamIDLobby);
-			return lobby == null ? 0 : lobby.data.Count;
-		}
-
-		public static bool GetLobbyDataByIndex(CSteamID steamIDLobby, int iLobbyData, out string pchKey, int cchKeyBufferSize, out string pchValue, int cchValueBufferSize)
-		{
-			pchKey = string.Empty;
-			pchValue = string.Empty;
-			Lobby lobby = _View(steamIDLobby);
-			if (lobby == null || iLobbyData < 0 || iLobbyData >= lobby.data.Count) return false;
-			int i = 0;
-			foreach (KeyValuePair<string, string> kv in lobby.data)
-			{
-				if (i++ != iLobbyData) continue;
-				pchKey = kv.Key;
-				pchValue = kv.Value;
-				return true;
-			}
-			return false;
-		}
-
-		public static string GetLobbyMemberData(CSteamID steamIDLobby, CSteamID steamIDUser, string pchKey)
-		{
-			Lobby lobby = _View(steamIDLobby);
-			SortedDictionary<string, string> md;
-			string value;
-			if (lobby == null || !lobby.memberData.TryGetValue(steamIDUser.m_SteamID, out md) || !md.TryGetValue(pchKey, out value)) return string.Empty;
-			return value;
-		}
-
-		public static void SetLobbyMemberData(CSteamID steamIDLobby, string pchKey, string pchValue)
-		{
-			if (string.IsNullOrEmpty(pchKey)) return;
-			_ChangeAsMember(steamIDLobby, false, l =>
-			{
-				SortedDictionary<string, string> md;
-				if (!l.memberData.TryGetValue(_Me, out md))
-				{
-					md = new SortedDictionary<string, string>(StringComparer.Ordinal);
-					l.memberData[_Me] = md;
-				}
-				string old;
-				if (md.TryGetValue(pchKey, out old) && old == (pchValue ?? string.Empty)) return false;
-				md[pchKey] = pchValue ?? string.Empty;
-				return true;
-			});
-		}
-
-		public static int GetLobbyMemberLimit(CSteamID steamIDLobby)
-		{
-			Lobby lobby = _View(steamIDLobby);
-			return lobby == null ? 0 : lobby.maxMembers;
-		}
-
-		public static bool SetLobbyMemberLimit(CSteamID steamIDLobby, int cMaxMembers)
-		{
-			return _ChangeAsMember(steamIDLobby, true, l =>
-			{
-				l.maxMembers = cMaxMembers;
-				return true;
-			});
-		}
-
-		public static bool SetLobbyType(CSteamID steamIDLobby, ELobbyType eLobbyType)
-		{
-			return _ChangeAsMember(steamIDLobby, true, l =>
-			{
-				l.type = eLobbyType;
-				return true;
-			});
-		}
-
 		public static bool SetLobbyJoinable(CSteamID steamIDLobby, bool bLobbyJoinable)
 		{
 			return _ChangeAsMember(steamIDLobby, true, l =>
@@ -842,64 +740,6 @@ namespace Steamworks
 			});
 		}
 
-		public static void SetLobbyGameServer(CSteamID steamIDLobby, uint unGameServerIP, ushort unGameServerPort, CSteamID steamIDGameServer)
-		{
-			_ChangeAsMember(steamIDLobby, true, l =>
-			{
-				l.gameServerIp = unGameServerIP;
-				l.gameServerPort = unGameServerPort;
-				l.gameServer = steamIDGameServer.m_SteamID;
-				return true;
-			});
-		}
-
-		public static bool GetLobbyGameServer(CSteamID steamIDLobby, out uint punGameServerIP, out ushort punGameServerPort, out CSteamID psteamIDGameServer)
-		{
-			Lobby lobby = _View(steamIDLobby);
-			punGameServerIP = lobby == null ? 0 : lobby.gameServerIp;
-			punGameServerPort = lobby == null ? (ushort)0 : lobby.gameServerPort;
-			psteamIDGameServer = lobby == null ? CSteamID.Nil : new CSteamID(lobby.gameServer);
-			return lobby != null && lobby.gameServer != 0;
-		}
-
 		// ---------- chat ----------
-
-		public static bool SendLobbyChatMsg(CSteamID steamIDLobby, byte[] pvMsgBody, int cubMsgBody)
-		{
-			Lobby lobby;
-			if (!_joined.TryGetValue(steamIDLobby.m_SteamID, out lobby) || pvMsgBody == null || cubMsgBody < 0 || cubMsgBody > 4096) return false;
-			byte[] payload = new byte[8 + cubMsgBody];
-			BitConverter.TryWriteBytes(new Span<byte>(payload, 0, 8), steamIDLobby.m_SteamID);
-			Buffer.BlockCopy(pvMsgBody, 0, payload, 8, cubMsgBody);
-			foreach (ulong member in lobby.members)
-			{
-				if (member == _Me) continue;
-				SteamLoopback.Send(new CSteamID(member), SteamLoopback.KIND_LOBBY_CHAT, 0, payload, 0, payload.Length);
-			}
-			byte[] own = new byte[cubMsgBody];
-			Buffer.BlockCopy(pvMsgBody, 0, own, 0, cubMsgBody);
-			_AddChat(steamIDLobby.m_SteamID, _Me, own);
-			return true;
-		}
-
-		public static int GetLobbyChatEntry(CSteamID steamIDLobby, int iChatID, out CSteamID pSteamIDUser, byte[] pvData, int cubData, out EChatEntryType peChatEntryType)
-		{
-			List<ChatEntry> entries;
-			pSteamIDUser = CSteamID.Nil;
-			peChatEntryType = EChatEntryType.k_EChatEntryTypeInvalid;
-			if (!_chat.TryGetValue(steamIDLobby.m_SteamID, out entries) || iChatID < 0 || iChatID >= entries.Count) return 0;
-			ChatEntry entry = entries[iChatID];
-			pSteamIDUser = new CSteamID(entry.sender);
-			peChatEntryType = entry.type;
-			int n = Math.Min(entry.data.Length, Math.Min(cubData, pvData == null ? 0 : pvData.Length));
-			if (n > 0) Buffer.BlockCopy(entry.data, 0, pvData, 0, n);
-			return n;
-		}
-
-		/// <summary>The local user accepted an invite to this lobby (so JoinLobby lets them into a private one).</summary>
-		internal static void NoteInvite(ulong lobby)
-		{
-			_invitedTo.Add(lobby);
-		}
 	}
 }

@@ -158,29 +158,5 @@ namespace Steamworks
 			}
 			return true;
 		}
-
-		public static bool CloseP2PChannelWithUser(CSteamID steamIDRemote, int nChannel)
-		{
-			List<Packet> queue;
-			if (_channels.TryGetValue(nChannel, out queue)) queue.RemoveAll(p => p.sender == steamIDRemote.m_SteamID);
-			return true;
-		}
-
-		public static bool GetP2PSessionState(CSteamID steamIDRemote, out P2PSessionState_t pConnectionState)
-		{
-			Session session;
-			pConnectionState = new P2PSessionState_t();
-			if (!_sessions.TryGetValue(steamIDRemote.m_SteamID, out session)) return false;
-			pConnectionState.m_bConnectionActive = (byte)(session.accepted ? 1 : 0);
-			pConnectionState.m_bConnecting = (byte)(session.accepted ? 0 : 1);
-			pConnectionState.m_nRemoteIP = 0x7F000001;
-			pConnectionState.m_nRemotePort = (ushort)SteamLoopback.LookupPort(steamIDRemote);
-			return true;
-		}
-
-		public static bool AllowP2PPacketRelay(bool bAllow)
-		{
-			return true;
-		}
 	}
 }

@@ -52,12 +52,8 @@ namespace Steamworks
 		k_EPersonaChangeGamePlayed = 0x0010, k_EPersonaChangeGameServer = 0x0020, k_EPersonaChangeAvatar = 0x0040,
 	}
 
-	public enum EPersonaState { k_EPersonaStateOffline = 0, k_EPersonaStateOnline = 1, k_EPersonaStateBusy = 2, k_EPersonaStateAway = 3, k_EPersonaStateSnooze = 4 }
-
 	[Flags]
 	public enum EFriendFlags { k_EFriendFlagNone = 0x00, k_EFriendFlagBlocked = 0x01, k_EFriendFlagImmediate = 0x04, k_EFriendFlagAll = 0xFFFF }
-
-	public enum EOverlayToStoreFlag { k_EOverlayToStoreFlag_None = 0, k_EOverlayToStoreFlag_AddToCart = 1, k_EOverlayToStoreFlag_AddToCartAndShow = 2 }
 
 	public enum ELobbyType { k_ELobbyTypePrivate = 0, k_ELobbyTypeFriendsOnly = 1, k_ELobbyTypePublic = 2, k_ELobbyTypeInvisible = 3 }
 
@@ -103,7 +99,6 @@ namespace Steamworks
 	public struct CSteamID : IEquatable<CSteamID>, IComparable<CSteamID>
 	{
 		public static readonly CSteamID Nil = new CSteamID();
-		public static readonly CSteamID NonSteamGS = new CSteamID(new AccountID_t(0), 0, EUniverse.k_EUniversePublic, EAccountType.k_EAccountTypeInvalid);
 
 		public ulong m_SteamID;
 
@@ -150,8 +145,6 @@ namespace Steamworks
 			return GetEAccountType() == EAccountType.k_EAccountTypeChat
 				&& (GetUnAccountInstance() & (uint)EChatSteamIDInstanceFlags.k_EChatInstanceFlagLobby) != 0;
 		}
-
-		public bool BIndividualAccount() { return GetEAccountType() == EAccountType.k_EAccountTypeIndividual; }
 
 		public override string ToString() { return m_SteamID.ToString(); }
 		public override bool Equals(object other) { return other is CSteamID && this == (CSteamID)other; }

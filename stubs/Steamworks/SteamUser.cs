@@ -13,10 +13,5 @@ namespace Steamworks
 		{
 			return SteamClientState.initialized ? SteamClientState.localUser : CSteamID.Nil;
 		}
-
-		public static int GetPlayerSteamLevel()
-		{
-			return 0;
-		}
 	}
 }

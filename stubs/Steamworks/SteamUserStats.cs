@@ -103,72 +103,10 @@ namespace Steamworks
 			return true;
 		}
 
-		public static bool ClearAchievement(string pchName)
-		{
-			if (!SteamUser.BLoggedOn() || string.IsNullOrEmpty(pchName)) return false;
-			_achievements.Remove(pchName);
-			_unstoredAchievements.Remove(pchName);
-			return true;
-		}
-
 		public static bool GetAchievement(string pchName, out bool pbAchieved)
 		{
 			pbAchieved = pchName != null && _achievements.ContainsKey(pchName);
 			return SteamUser.BLoggedOn() && !string.IsNullOrEmpty(pchName);
-		}
-
-		public static bool GetAchievementAndUnlockTime(string pchName, out bool pbAchieved, out uint punUnlockTime)
-		{
-			long time;
-			pbAchieved = pchName != null && _achievements.TryGetValue(pchName, out time);
-			punUnlockTime = pbAchieved ? (uint)_achievements[pchName] : 0;
-			return SteamUser.BLoggedOn() && !string.IsNullOrEmpty(pchName);
-		}
-
-		public static uint GetNumAchievements()
-		{
-			return (uint)_achievements.Count;
-		}
-
-		public static bool GetStat(string pchName, out int pData)
-		{
-			pData = 0;
-			if (pchName != null) _intStats.TryGetValue(pchName, out pData);
-			return SteamUser.BLoggedOn() && !string.IsNullOrEmpty(pchName);
-		}
-
-		public static bool GetStat(string pchName, out float pData)
-		{
-			pData = 0;
-			if (pchName != null) _floatStats.TryGetValue(pchName, out pData);
-			return SteamUser.BLoggedOn() && !string.IsNullOrEmpty(pchName);
-		}
-
-		public static bool SetStat(string pchName, int nData)
-		{
-			if (!SteamUser.BLoggedOn() || string.IsNullOrEmpty(pchName)) return false;
-			_intStats[pchName] = nData;
-			return true;
-		}
-
-		public static bool SetStat(string pchName, float fData)
-		{
-			if (!SteamUser.BLoggedOn() || string.IsNullOrEmpty(pchName)) return false;
-			_floatStats[pchName] = fData;
-			return true;
-		}
-
-		public static bool ResetAllStats(bool bAchievementsToo)
-		{
-			if (!SteamUser.BLoggedOn()) return false;
-			_intStats.Clear();
-			_floatStats.Clear();
-			if (bAchievementsToo)
-			{
-				_achievements.Clear();
-				_unstoredAchievements.Clear();
-			}
-			return StoreStats();
 		}
 
 		/// <summary>Writes achievements and stats to the data folder; UserStatsStored_t (and UserAchievementStored_t for each newly unlocked achievement) follow.</summary>
@@ -220,24 +158,6 @@ namespace Steamworks
 		{
 			string name = _Name(hSteamLeaderboard);
 			return name ?? string.Empty;
-		}
-
-		public static int GetLeaderboardEntryCount(SteamLeaderboard_t hSteamLeaderboard)
-		{
-			Board board = _LoadBoard(hSteamLeaderboard);
-			return board == null ? 0 : board.entries.Count;
-		}
-
-		public static ELeaderboardSortMethod GetLeaderboardSortMethod(SteamLeaderboard_t hSteamLeaderboard)
-		{
-			Board board = _LoadBoard(hSteamLeaderboard);
-			return board == null ? ELeaderboardSortMethod.k_ELeaderboardSortMethodNone : board.sort;
-		}
-
-		public static ELeaderboardDisplayType GetLeaderboardDisplayType(SteamLeaderboard_t hSteamLeaderboard)
-		{
-			Board board = _LoadBoard(hSteamLeaderboard);
-			return board == null ? ELeaderboardDisplayType.k_ELeaderboardDisplayTypeNone : board.display;
 		}
 
 		/// <summary>Uploads the local user's score: KeepBest keeps the better of old and new (by the board's sort method), ForceUpdate always replaces.</summary>
@@ -328,21 +248,6 @@ namespace Steamworks
 						if (e.steamId == me || SteamFriends.HasFriend(new CSteamID(e.steamId), EFriendFlags.k_EFriendFlagImmediate)) picked.Add(e);
 					}
 					break;
-			}
-			return _CompleteDownload(hSteamLeaderboard, board, ranked, picked);
-		}
-
-		public static SteamAPICall_t DownloadLeaderboardEntriesForUsers(SteamLeaderboard_t hSteamLeaderboard, CSteamID[] prgUsers, int cUsers)
-		{
-			if (!SteamUser.BLoggedOn()) return SteamAPICall_t.Invalid;
-			Board board = _LoadBoard(hSteamLeaderboard);
-			List<BoardEntry> ranked = board == null ? new List<BoardEntry>() : _Ranked(board);
-			List<BoardEntry> picked = new List<BoardEntry>();
-			HashSet<ulong> wanted = new HashSet<ulong>();
-			for (int i = 0; prgUsers != null && i < cUsers && i < prgUsers.Length; i++) wanted.Add(prgUsers[i].m_SteamID);
-			foreach (BoardEntry e in ranked)
-			{
-				if (wanted.Contains(e.steamId)) picked.Add(e);
 			}
 			return _CompleteDownload(hSteamLeaderboard, board, ranked, picked);
 		}

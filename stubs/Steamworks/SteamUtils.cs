@@ -70,35 +70,5 @@ namespace Steamworks
 		{
 			return true; // enabled, but never active: nothing is shown and no GameOverlayActivated_t(active) arrives
 		}
-
-		public static bool BOverlayNeedsPresent()
-		{
-			return false;
-		}
-
-		public static AppId_t GetAppID()
-		{
-			return new AppId_t(SteamClientState.appId);
-		}
-
-		public static uint GetServerRealTime()
-		{
-			return (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		}
-
-		public static string GetIPCountry()
-		{
-			return "US";
-		}
-
-		public static bool IsSteamRunningInVR()
-		{
-			return false;
-		}
-
-		public static bool IsSteamInBigPictureMode()
-		{
-			return false;
-		}
 	}
 }

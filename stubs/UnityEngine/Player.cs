@@ -188,6 +188,8 @@ namespace UnityEngine
             if (s_PaceClock == null) s_PaceClock = System.Diagnostics.Stopwatch.StartNew();
             long ahead = (long)(++s_PacedFrames * 1000 / (60 * s_RealtimeSpeed)) - s_PaceClock.ElapsedMilliseconds;
             if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
+            // slow frames are not made up by a burst of fast ones (the game's own timers would run out in no real time)
+            else if (ahead < -50) { s_PacedFrames = 0; s_PaceClock.Restart(); }
         }
 
         static void RunFrame()

@@ -80,34 +80,50 @@ namespace Game.Tests
             Assert.True(Regex.Matches(output, "created lobby").Count >= 2);
         }
 
-        // About 36 s once the Physics2D stand-in caches world boxes (a frame of the race costs ~0.1 s with the matrix-based
-        // boxes of today, so the two games take 3 min, past GameProcess's 2 min limit).
-        [Fact(Skip = "waits for the Physics2D stand-in's speed-up: the race frames are too slow for GameProcess's 2 min limit")]
+        // Two games on this machine, each with its own data folder, meet through the Steam stand-in: the host joins
+        // first and creates the match, the guest starts 1500 frames later and finds it. Both ready up in the lobby and
+        // drop bricks from the moment the match starts (Return readies and is harmless in the match, Down drops), so
+        // the script needs no knowledge of when the host starts the game. 15-60 s, depending on the machine's load.
+        [Fact]
         public void TwoGamesMeetOnlineAndSeeEachOthersBricks()
         {
-            // both games keep 60 frames to 1/3 real second, so the lobby's timers run alike in both
+            // 300 frames a real second: the menus and the lobby keep to it, the match runs as fast as it can
             Dictionary<string, string> environment = OwnSteam();
-            environment["UNITY_STANDIN_REALTIME"] = "3";
+            environment["UNITY_STANDIN_REALTIME"] = "5";
 
-            // the host joins first and creates the match; the guest starts searching once it is there; both look at
-            // their game at the same moment, before either ends
-            string ready = string.Concat(System.Linq.Enumerable.Repeat("wait 60\npress Return\n", 20));
-            string drop = "hold DownArrow 60\nwait 80\n";
-            string hostPlay = string.Concat(System.Linq.Enumerable.Repeat(drop, 6)) + "screen\nwait 300\n";
-            string guestPlay = string.Concat(System.Linq.Enumerable.Repeat(drop, 3)) + "screen\nwait 300\n";
-            var host = System.Threading.Tasks.Task.Run(() => GameProcess.Run(ToOnlineRaceLobby + "wait 600\n" + ready + hostPlay, null, environment));
-            var guest = System.Threading.Tasks.Task.Run(() => GameProcess.Run("wait 1000\n" + ToOnlineRaceLobby + ready + guestPlay, null, environment));
+            string hostScript = ToOnlineRaceLobby + "wait 400\n" + ReadyAndDrop(110);
+            string guestScript = "wait 1500\n" + ToOnlineRaceLobby + ReadyAndDrop(55);
+            var host = System.Threading.Tasks.Task.Run(() => GameProcess.Run(hostScript, null, environment));
+            var guest = System.Threading.Tasks.Task.Run(() => GameProcess.Run(guestScript, null, environment));
             string hostOutput = host.Result;
             string guestOutput = guest.Result;
 
-            Assert.Matches("created lobby [0-9]+ \\(RACE NORMAL", hostOutput);
+            // the host found nothing and created the match; the guest found that one and joined it
+            string lobby = Regex.Match(hostOutput, "created lobby ([0-9]+) \\(RACE NORMAL").Groups[1].Value;
+            Assert.NotEqual("", lobby);
             Assert.Contains("SteamMatchMaker: 1 lobbies found", guestOutput);
+            Assert.Contains("SteamMatchMaker: joined lobby " + lobby + " hosted by", guestOutput);
+
+            // two players: the lobby counts down, and the host starts the game for both
+            Assert.Matches("UI Root/Container/TimerLabel/O(n|ff)/Label  \"[0-9]+\"", hostOutput);   // the label blinks
             Assert.Contains("StateManager: state ONLINE_LOBBY -> GAME", hostOutput);
             Assert.Contains("StateManager: state ONLINE_LOBBY -> GAME", guestOutput);
 
             // each game shows the other's bricks in the other's tower (the host's world at x -17, the guest's at 17)
             Assert.Matches("\nBRICK_[A-Z]\\(Clone\\)  \\(17(\\.[0-9]+)?, ", hostOutput);
             Assert.Matches("\nBRICK_[A-Z]\\(Clone\\)  \\(-17(\\.[0-9]+)?, ", guestOutput);
+        }
+
+        // Return (ready in the lobby) and Down held (a fast drop in the match), a screen every 100 frames.
+        private static string ReadyAndDrop(int times)
+        {
+            var script = new System.Text.StringBuilder();
+            for (int i = 1; i <= times; i++)
+            {
+                script.Append("hold DownArrow 19\npress Return\n");
+                if (i % 5 == 0) script.Append("screen\n");
+            }
+            return script.ToString();
         }
 
         [Fact]

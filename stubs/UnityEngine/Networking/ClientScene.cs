@@ -9,7 +9,6 @@ namespace UnityEngine.Networking
 
 	public class PlayerController
 	{
-		internal const short kMaxLocalPlayers = 8;
 		public const int MaxPlayersPerClient = 32;
 
 		public short playerControllerId = -1;
@@ -39,7 +38,6 @@ namespace UnityEngine.Networking
 	public class ClientScene
 	{
 		public const int ReconnectIdInvalid = -1;
-		public const int ReconnectIdHost = 0;
 
 		private static readonly List<PlayerController> s_LocalPlayers = new List<PlayerController>();
 		private static NetworkConnection s_ReadyConnection;
@@ -82,7 +80,6 @@ namespace UnityEngine.Networking
 		public static List<PlayerController> localPlayers { get { return s_LocalPlayers; } }
 		public static bool ready { get { return s_IsReady; } }
 		public static NetworkConnection readyConnection { get { return s_ReadyConnection; } }
-		public static int reconnectId { get { return s_ReconnectId; } }
 		public static Dictionary<NetworkInstanceId, NetworkIdentity> objects { get { return s_Objects; } }
 		public static Dictionary<NetworkHash128, GameObject> prefabs { get { return s_GuidToPrefab; } }
 
@@ -90,11 +87,6 @@ namespace UnityEngine.Networking
 		{
 			s_ReconnectId = newReconnectId;
 			s_Peers = peers;
-		}
-
-		internal static void SetNotReady()
-		{
-			s_IsReady = false;
 		}
 
 		internal static void ClearLocalPlayers()
@@ -359,16 +351,6 @@ namespace UnityEngine.Networking
 			return uv;
 		}
 
-		public static void UnregisterPrefab(GameObject prefab)
-		{
-			if (prefab == null) return;
-			NetworkIdentity uv = prefab.GetComponent<NetworkIdentity>();
-			if (uv == null) return;
-			s_SpawnHandlers.Remove(uv.assetId);
-			s_UnspawnHandlers.Remove(uv.assetId);
-			s_GuidToPrefab.Remove(uv.assetId);
-		}
-
 		public static void RegisterSpawnHandler(NetworkHash128 assetId, SpawnDelegate spawnHandler, UnSpawnDelegate unspawnHandler)
 		{
 			if (spawnHandler == null || unspawnHandler == null)
@@ -378,12 +360,6 @@ namespace UnityEngine.Networking
 			}
 			s_SpawnHandlers[assetId] = spawnHandler;
 			s_UnspawnHandlers[assetId] = unspawnHandler;
-		}
-
-		public static void UnregisterSpawnHandler(NetworkHash128 assetId)
-		{
-			s_SpawnHandlers.Remove(assetId);
-			s_UnspawnHandlers.Remove(assetId);
 		}
 
 		public static void ClearSpawners()

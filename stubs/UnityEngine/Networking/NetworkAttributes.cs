@@ -7,7 +7,6 @@ namespace UnityEngine.Networking
 	public class NetworkSettingsAttribute : Attribute
 	{
 		public int channel = Channels.DefaultReliable;
-		public float sendInterval = 0.1f;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -19,13 +19,9 @@ namespace UnityEngine.Networking
 	{
 		private uint m_SyncVarDirtyBits;
 		private float m_LastSendTime;
-		private bool m_SyncVarGuard;
 		private NetworkIdentity m_MyView;
 		private object[] m_SyncVarSnapshot;
 		private Dictionary<int, ISyncListInternal> m_SyncLists;
-
-		public delegate void CmdDelegate(NetworkBehaviour obj, NetworkReader reader);
-		protected delegate void EventDelegate(List<Delegate> targets, NetworkReader reader);
 
 		public bool localPlayerAuthority { get { return myView.localPlayerAuthority; } }
 		public bool isServer { get { return myView.isServer; } }
@@ -37,7 +33,6 @@ namespace UnityEngine.Networking
 		public NetworkConnection connectionToClient { get { return myView.connectionToClient; } }
 		public short playerControllerId { get { return myView.playerControllerId; } }
 		protected uint syncVarDirtyBits { get { return m_SyncVarDirtyBits; } }
-		protected bool syncVarHookGuard { get { return m_SyncVarGuard; } set { m_SyncVarGuard = value; } }
 
 		internal NetworkIdentity netIdentity { get { return myView; } }
 
@@ -212,16 +207,12 @@ namespace UnityEngine.Networking
 			return true;
 		}
 
-		public virtual void PreStartClient() { }
 		public virtual void OnNetworkDestroy() { }
 		public virtual void OnStartServer() { }
 		public virtual void OnStartClient() { }
 		public virtual void OnStartLocalPlayer() { }
 		public virtual void OnStartAuthority() { }
 		public virtual void OnStopAuthority() { }
-		public virtual bool OnRebuildObservers(HashSet<NetworkConnection> observers, bool initialize) { return false; }
-		public virtual void OnSetLocalVisibility(bool vis) { }
-		public virtual bool OnCheckObserver(NetworkConnection conn) { return true; }
 
 		public virtual int GetNetworkChannel()
 		{

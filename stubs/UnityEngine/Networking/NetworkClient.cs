@@ -49,9 +49,7 @@ namespace UnityEngine.Networking
 		public Dictionary<short, NetworkMessageDelegate> handlers { get { return m_MessageHandlers; } }
 		public int numChannels { get { return m_HostTopology == null ? 0 : m_HostTopology.DefaultConfig.ChannelCount; } }
 		public HostTopology hostTopology { get { return m_HostTopology; } }
-		public int hostPort { get { return m_HostPort; } set { m_HostPort = value; } }
 		public bool isConnected { get { return m_AsyncConnect == ConnectState.Connected; } }
-		public Type networkConnectionClass { get { return m_NetworkConnectionClass; } }
 
 		internal static void ResetState()
 		{
@@ -157,11 +155,6 @@ namespace UnityEngine.Networking
 			_Connect();
 		}
 
-		public void ConnectWithSimulator(string serverIp, int serverPort, int latency, float packetLoss)
-		{
-			Connect(serverIp, serverPort);
-		}
-
 		private void _Connect()
 		{
 			byte error;
@@ -226,24 +219,9 @@ namespace UnityEngine.Networking
 			}
 		}
 
-		public static void ShutdownAll()
-		{
-			while (s_Clients.Count != 0)
-			{
-				s_Clients[0].Shutdown();
-			}
-			s_IsActive = false;
-			ClientScene.Shutdown();
-		}
-
 		public bool Send(short msgType, MessageBase msg)
 		{
 			return SendByChannel(msgType, msg, Channels.DefaultReliable);
-		}
-
-		public bool SendUnreliable(short msgType, MessageBase msg)
-		{
-			return SendByChannel(msgType, msg, Channels.DefaultUnreliable);
 		}
 
 		public bool SendByChannel(short msgType, MessageBase msg, int channelId)
@@ -294,11 +272,6 @@ namespace UnityEngine.Networking
 		public void UnregisterHandler(short msgType)
 		{
 			m_MessageHandlers.Remove(msgType);
-		}
-
-		public float GetRTT()
-		{
-			return 0;
 		}
 
 		internal void _GenerateError(byte error)

@@ -25,7 +25,6 @@ namespace UnityEngine.Networking
 		private bool m_Disposed;
 
 		public List<PlayerController> playerControllers { get { return m_PlayerControllers; } }
-		public HashSet<NetworkIdentity> visList { get { return m_VisList; } }
 		public HashSet<NetworkInstanceId> clientOwnedObjects { get { return m_ClientOwnedObjects; } }
 		public virtual bool isConnected { get { return hostId != -1; } }
 
@@ -57,11 +56,6 @@ namespace UnityEngine.Networking
 			m_Disposed = true;
 		}
 
-		public bool SetChannelOption(int channelId, ChannelOption option, int value)
-		{
-			return true;
-		}
-
 		public virtual void Disconnect()
 		{
 			address = "";
@@ -79,11 +73,6 @@ namespace UnityEngine.Networking
 		internal void SetHandlers(Dictionary<short, NetworkMessageDelegate> handlers)
 		{
 			m_MessageHandlersDict = handlers;
-		}
-
-		public bool CheckHandler(short msgType)
-		{
-			return m_MessageHandlersDict != null && m_MessageHandlersDict.ContainsKey(msgType);
 		}
 
 		public bool InvokeHandlerNoData(short msgType)
@@ -168,11 +157,6 @@ namespace UnityEngine.Networking
 			return SendByChannel(msgType, msg, Channels.DefaultReliable);
 		}
 
-		public virtual bool SendUnreliable(short msgType, MessageBase msg)
-		{
-			return SendByChannel(msgType, msg, Channels.DefaultUnreliable);
-		}
-
 		public virtual bool SendByChannel(short msgType, MessageBase msg, int channelId)
 		{
 			m_Writer.StartMessage(msgType);
@@ -250,11 +234,6 @@ namespace UnityEngine.Networking
 			m_VisList.Add(uv);
 		}
 
-		internal void RemoveFromVisList(NetworkIdentity uv)
-		{
-			m_VisList.Remove(uv);
-		}
-
 		internal void RemoveObservers()
 		{
 			m_VisList.Clear();
@@ -278,15 +257,9 @@ namespace UnityEngine.Networking
 		}
 	}
 
-	public enum ChannelOption
-	{
-		MaxPendingBuffers = 1,
-	}
-
 	public class Channels
 	{
 		public const int DefaultReliable = 0;
-		public const int DefaultUnreliable = 1;
 	}
 
 	/// <summary>The server's connection to the host's own client: messages go into that client's queue.</summary>

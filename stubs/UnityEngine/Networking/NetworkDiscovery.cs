@@ -30,8 +30,6 @@ namespace UnityEngine.Networking
 		[SerializeField] private bool m_UseNetworkManager = false;
 		[SerializeField] private string m_BroadcastData = "HELLO";
 		[SerializeField] private bool m_ShowGUI = true;
-		[SerializeField] private int m_OffsetX;
-		[SerializeField] private int m_OffsetY;
 
 		private int m_HostId = -1;
 		private bool m_Running;
@@ -45,13 +43,10 @@ namespace UnityEngine.Networking
 		public int broadcastPort { get { return m_BroadcastPort; } set { m_BroadcastPort = value; } }
 		public int broadcastKey { get { return m_BroadcastKey; } set { m_BroadcastKey = value; } }
 		public int broadcastVersion { get { return m_BroadcastVersion; } set { m_BroadcastVersion = value; } }
-		public int broadcastSubVersion { get { return m_BroadcastSubVersion; } set { m_BroadcastSubVersion = value; } }
 		public int broadcastInterval { get { return m_BroadcastInterval; } set { m_BroadcastInterval = value; } }
 		public bool useNetworkManager { get { return m_UseNetworkManager; } set { m_UseNetworkManager = value; } }
 		public string broadcastData { get { return m_BroadcastData; } set { m_BroadcastData = value; } }
 		public bool showGUI { get { return m_ShowGUI; } set { m_ShowGUI = value; } }
-		public int offsetX { get { return m_OffsetX; } set { m_OffsetX = value; } }
-		public int offsetY { get { return m_OffsetY; } set { m_OffsetY = value; } }
 		public int hostId { get { return m_HostId; } set { m_HostId = value; } }
 		public bool running { get { return m_Running; } set { m_Running = value; } }
 		public bool isServer { get { return m_IsServer; } set { m_IsServer = value; } }
@@ -129,22 +124,6 @@ namespace UnityEngine.Networking
 		internal static void SetListening(int hostId, int key, int version, int subversion)
 		{
 			s_Listeners[hostId] = new Listener { key = key, version = version, subversion = subversion, nextScan = Time.realtimeSinceStartup };
-		}
-
-		internal static void GetLastBroadcastInfo(int hostId, out string address, out int port)
-		{
-			Listener listener;
-			address = s_Listeners.TryGetValue(hostId, out listener) && listener.lastAddress != null ? listener.lastAddress : string.Empty;
-			port = 0;
-		}
-
-		internal static void GetLastBroadcastMessage(int hostId, byte[] buffer, int bufferSize, out int receivedSize)
-		{
-			Listener listener;
-			receivedSize = 0;
-			if (!s_Listeners.TryGetValue(hostId, out listener) || listener.lastMessage == null) return;
-			receivedSize = Math.Min(Math.Min(bufferSize, buffer.Length), listener.lastMessage.Length);
-			Buffer.BlockCopy(listener.lastMessage, 0, buffer, 0, receivedSize);
 		}
 
 		/// <summary>Once a frame: clients due for a scan read the broadcast folder and get their broadcast events.</summary>

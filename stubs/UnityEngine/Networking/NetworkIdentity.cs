@@ -21,7 +21,6 @@ namespace UnityEngine.Networking
 		[SerializeField] private NetworkHash128 m_AssetId;
 		[SerializeField] private bool m_ServerOnly;
 		[SerializeField] private bool m_LocalPlayerAuthority;
-		[SerializeField] private NetworkSceneId m_SceneId;
 
 		private bool m_IsClient;
 		private bool m_IsServer;
@@ -47,7 +46,6 @@ namespace UnityEngine.Networking
 		public bool isServer { get { return m_IsServer && NetworkServer.active; } }
 		public bool hasAuthority { get { return m_HasAuthority; } }
 		public NetworkInstanceId netId { get { return m_NetId; } }
-		public NetworkSceneId sceneId { get { return m_SceneId; } }
 		public bool serverOnly { get { return m_ServerOnly; } set { m_ServerOnly = value; } }
 		public bool localPlayerAuthority { get { return m_LocalPlayerAuthority; } set { m_LocalPlayerAuthority = value; } }
 		public NetworkConnection clientAuthorityOwner { get { return m_ClientAuthorityOwner; } }
@@ -110,11 +108,6 @@ namespace UnityEngine.Networking
 			m_NetId = newNetId;
 		}
 
-		public void ForceSceneId(int newSceneId)
-		{
-			m_SceneId = new NetworkSceneId((uint)newSceneId);
-		}
-
 		internal void SetClientOwner(NetworkConnection conn)
 		{
 			if (m_ClientAuthorityOwner != null && m_ClientAuthorityOwner != conn)
@@ -123,11 +116,6 @@ namespace UnityEngine.Networking
 			}
 			m_ClientAuthorityOwner = conn;
 			m_ClientAuthorityOwner.AddOwnedObject(this);
-		}
-
-		internal void ClearClientOwner()
-		{
-			m_ClientAuthorityOwner = null;
 		}
 
 		internal NetworkBehaviour[] Behaviours
@@ -247,16 +235,6 @@ namespace UnityEngine.Networking
 			}
 		}
 
-		internal void SetNotLocalPlayer()
-		{
-			m_IsLocalPlayer = false;
-			if (NetworkServer.active && NetworkServer.localClientActive)
-			{
-				return; // host keeps authority over its objects
-			}
-			m_HasAuthority = false;
-		}
-
 		internal void SetConnectionToServer(NetworkConnection conn)
 		{
 			m_ConnectionToServer = conn;
@@ -275,23 +253,6 @@ namespace UnityEngine.Networking
 			m_Observers.Add(conn);
 			m_ObserverConnections.Add(conn.connectionId);
 			conn.AddToVisList(this);
-		}
-
-		internal void RemoveObserver(NetworkConnection conn)
-		{
-			if (m_Observers == null) return;
-			m_Observers.Remove(conn);
-			m_ObserverConnections.Remove(conn.connectionId);
-			conn.RemoveFromVisList(this);
-		}
-
-		public void RebuildObservers(bool initialize)
-		{
-			if (m_Observers == null) return;
-			foreach (NetworkConnection conn in NetworkServer.connections)
-			{
-				if (conn != null && conn.isReady) AddObserver(conn);
-			}
 		}
 
 		/// <summary>Server: gives a client authority over this object (it must have localPlayerAuthority, as in UNET).</summary>

@@ -111,11 +111,6 @@ namespace UnityEngine.Networking
 			return new NetworkInstanceId(ReadPackedUInt32());
 		}
 
-		public NetworkSceneId ReadSceneId()
-		{
-			return new NetworkSceneId(ReadPackedUInt32());
-		}
-
 		public sbyte ReadSByte() { return (sbyte)ReadByte(); }
 		public short ReadInt16() { return (short)_ReadLittleEndian(2, "ReadInt16"); }
 		public ushort ReadUInt16() { return (ushort)_ReadLittleEndian(2, "ReadUInt16"); }
@@ -173,16 +168,6 @@ namespace UnityEngine.Networking
 		public Color32 ReadColor32() { return new Color32(ReadByte(), ReadByte(), ReadByte(), ReadByte()); }
 		public Quaternion ReadQuaternion() { return new Quaternion(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle()); }
 		public Rect ReadRect() { return new Rect(ReadSingle(), ReadSingle(), ReadSingle(), ReadSingle()); }
-
-		public Matrix4x4 ReadMatrix4x4()
-		{
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = ReadSingle(); m.m01 = ReadSingle(); m.m02 = ReadSingle(); m.m03 = ReadSingle();
-			m.m10 = ReadSingle(); m.m11 = ReadSingle(); m.m12 = ReadSingle(); m.m13 = ReadSingle();
-			m.m20 = ReadSingle(); m.m21 = ReadSingle(); m.m22 = ReadSingle(); m.m23 = ReadSingle();
-			m.m30 = ReadSingle(); m.m31 = ReadSingle(); m.m32 = ReadSingle(); m.m33 = ReadSingle();
-			return m;
-		}
 
 		public NetworkHash128 ReadNetworkHash128()
 		{

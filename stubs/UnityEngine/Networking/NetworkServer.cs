@@ -16,8 +16,6 @@ namespace UnityEngine.Networking
 	/// </summary>
 	public sealed class NetworkServer
 	{
-		private const int k_RemoveListInterval = 100;
-
 		private static bool s_Active;
 		private static bool s_LocalClientActive;
 		private static bool s_DontListen;
@@ -31,7 +29,6 @@ namespace UnityEngine.Networking
 		private static readonly Dictionary<short, NetworkMessageDelegate> s_MessageHandlers = new Dictionary<short, NetworkMessageDelegate>();
 		private static readonly Dictionary<NetworkInstanceId, NetworkIdentity> s_Objects = new Dictionary<NetworkInstanceId, NetworkIdentity>();
 		private static ULocalConnectionToClient s_LocalConnection;
-		private static readonly NetworkWriter s_Writer = new NetworkWriter();
 		private static readonly byte[] s_MsgBuffer = new byte[NetworkMessage.MaxMessageSize];
 
 		private NetworkServer() { }
@@ -52,8 +49,6 @@ namespace UnityEngine.Networking
 		public static bool active { get { return s_Active; } }
 		public static bool localClientActive { get { return s_LocalClientActive; } }
 		public static int numChannels { get { return s_HostTopology == null ? 2 : s_HostTopology.DefaultConfig.ChannelCount; } }
-		public static bool dontListen { get { return s_DontListen; } set { s_DontListen = value; } }
-		public static bool sendPeerInfo { get; set; }
 		public static float maxDelay { get; set; }
 
 		public static bool Configure(ConnectionConfig config, int maxConnections)
@@ -256,11 +251,6 @@ namespace UnityEngine.Networking
 		public static void UnregisterHandler(short msgType)
 		{
 			s_MessageHandlers.Remove(msgType);
-		}
-
-		public static void ClearHandlers()
-		{
-			s_MessageHandlers.Clear();
 		}
 
 		public static void ClearSpawners()
@@ -474,37 +464,12 @@ namespace UnityEngine.Networking
 			return SendByChannelToAll(msgType, msg, Channels.DefaultReliable);
 		}
 
-		public static bool SendUnreliableToAll(short msgType, MessageBase msg)
-		{
-			return SendByChannelToAll(msgType, msg, Channels.DefaultUnreliable);
-		}
-
 		public static bool SendByChannelToAll(short msgType, MessageBase msg, int channelId)
 		{
 			bool result = true;
 			foreach (NetworkConnection conn in new List<NetworkConnection>(s_Connections))
 			{
 				if (conn != null) result &= conn.SendByChannel(msgType, msg, channelId);
-			}
-			return result;
-		}
-
-		public static bool SendToReady(GameObject contextObj, short msgType, MessageBase msg)
-		{
-			return SendByChannelToReady(contextObj, msgType, msg, Channels.DefaultReliable);
-		}
-
-		public static bool SendUnreliableToReady(GameObject contextObj, short msgType, MessageBase msg)
-		{
-			return SendByChannelToReady(contextObj, msgType, msg, Channels.DefaultUnreliable);
-		}
-
-		public static bool SendByChannelToReady(GameObject contextObj, short msgType, MessageBase msg, int channelId)
-		{
-			bool result = true;
-			foreach (NetworkConnection conn in new List<NetworkConnection>(s_Connections))
-			{
-				if (conn != null && conn.isReady) result &= conn.SendByChannel(msgType, msg, channelId);
 			}
 			return result;
 		}
@@ -522,12 +487,6 @@ namespace UnityEngine.Networking
 			}
 		}
 
-		public static void SendBytesToPlayer(GameObject player, byte[] buffer, int numBytes, int channelId)
-		{
-			NetworkConnection conn = _FindConnectionOfPlayer(player);
-			if (conn != null) conn.SendBytes(buffer, numBytes, channelId);
-		}
-
 		public static void SendToClient(int connectionId, short msgType, MessageBase msg)
 		{
 			if (connectionId >= 0 && connectionId < s_Connections.Count)
@@ -540,17 +499,6 @@ namespace UnityEngine.Networking
 				}
 			}
 			if (LogFilter.logError) Debug.LogError("Failed to send message to connection ID '" + connectionId + ", not found in connection list");
-		}
-
-		public static void SendToClientOfPlayer(GameObject player, short msgType, MessageBase msg)
-		{
-			NetworkConnection conn = _FindConnectionOfPlayer(player);
-			if (conn != null)
-			{
-				conn.Send(msgType, msg);
-				return;
-			}
-			if (LogFilter.logError) Debug.LogError("Failed to send message to player object '" + player.name + ", not found in connection list");
 		}
 
 		private static NetworkConnection _FindConnectionOfPlayer(GameObject player)
@@ -612,22 +560,6 @@ namespace UnityEngine.Networking
 			conn.Send(MsgType.SpawnFinished, new ObjectSpawnFinishedMessage { state = 1 });
 		}
 
-		public static void SetClientNotReady(NetworkConnection conn)
-		{
-			if (conn == null || !conn.isReady) return;
-			conn.isReady = false;
-			conn.RemoveObservers();
-			conn.Send(MsgType.NotReady, new NotReadyMessage());
-		}
-
-		public static void SetAllClientsNotReady()
-		{
-			foreach (NetworkConnection conn in new List<NetworkConnection>(s_Connections))
-			{
-				if (conn != null) SetClientNotReady(conn);
-			}
-		}
-
 		public static bool AddPlayerForConnection(NetworkConnection conn, GameObject player, short playerControllerId)
 		{
 			return _InternalAddPlayerForConnection(conn, player, playerControllerId);
@@ -637,17 +569,6 @@ namespace UnityEngine.Networking
 		{
 			NetworkIdentity uv = player == null ? null : player.GetComponent<NetworkIdentity>();
 			if (uv != null) uv.SetDynamicAssetId(assetId);
-			return _InternalAddPlayerForConnection(conn, player, playerControllerId);
-		}
-
-		public static bool ReplacePlayerForConnection(NetworkConnection conn, GameObject player, short playerControllerId)
-		{
-			PlayerController old;
-			if (conn.GetPlayerController(playerControllerId, out old) && old.unetView != null)
-			{
-				old.unetView.SetNotLocalPlayer();
-			}
-			conn.RemovePlayerController(playerControllerId);
 			return _InternalAddPlayerForConnection(conn, player, playerControllerId);
 		}
 
@@ -712,11 +633,6 @@ namespace UnityEngine.Networking
 			owner.netId = uv.netId;
 			owner.playerControllerId = uv.playerControllerId;
 			conn.Send(MsgType.Owner, owner);
-		}
-
-		public static void RemovePlayerForConnection(NetworkConnection conn, short playerControllerId)
-		{
-			conn.RemovePlayerController(playerControllerId);
 		}
 
 		public static void DestroyPlayersForConnection(NetworkConnection conn)
@@ -787,11 +703,6 @@ namespace UnityEngine.Networking
 			return uv.AssignClientAuthority(conn);
 		}
 
-		public static bool SpawnObjects()
-		{
-			return s_Active;
-		}
-
 		private static bool _VerifyCanSpawn()
 		{
 			if (!s_Active)
@@ -848,29 +759,9 @@ namespace UnityEngine.Networking
 			}
 		}
 
-		internal static void SendAuthorityChange(NetworkIdentity uv, NetworkConnection conn, bool authority)
-		{
-			if (conn == s_LocalConnection)
-			{
-				uv.ForceAuthority(authority);
-				return;
-			}
-			conn.Send(MsgType.LocalClientAuthority, new ClientAuthorityMessage { netId = uv.netId, authority = authority });
-		}
-
 		public static void Destroy(GameObject obj)
 		{
 			_DestroyObject(obj);
-		}
-
-		public static void UnSpawn(GameObject obj)
-		{
-			if (obj == null) return;
-			NetworkIdentity uv = obj.GetComponent<NetworkIdentity>();
-			if (uv == null) return;
-			_SendDestroyToAll(uv.netId);
-			s_Objects.Remove(uv.netId);
-			uv.ResetServerState();
 		}
 
 		private static void _DestroyObject(GameObject obj)

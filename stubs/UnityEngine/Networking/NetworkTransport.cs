@@ -57,8 +57,6 @@ namespace UnityEngine.Networking
 		public ChannelQOS(QosType value) { m_Type = value; }
 		public ChannelQOS() { m_Type = QosType.Unreliable; }
 		public ChannelQOS(ChannelQOS channel) { m_Type = channel.m_Type; }
-
-		public QosType QOS { get { return m_Type; } }
 	}
 
 	[Serializable]
@@ -96,12 +94,6 @@ namespace UnityEngine.Networking
 			return (byte)(m_Channels.Count - 1);
 		}
 
-		public QosType GetChannel(byte idx)
-		{
-			if (idx >= m_Channels.Count) throw new ArgumentOutOfRangeException("requested index greater than maximum channels count");
-			return m_Channels[idx].QOS;
-		}
-
 		public int ChannelCount { get { return m_Channels.Count; } }
 
 		public List<ChannelQOS> Channels { get { return m_Channels; } }
@@ -112,10 +104,6 @@ namespace UnityEngine.Networking
 	{
 		private ConnectionConfig m_DefConfig;
 		private int m_MaxDefConnections;
-
-		public ushort ReceivedMessagePoolSize = 128;
-		public ushort SentMessagePoolSize = 128;
-		public float MessagePoolSizeGrowthFactor = 0.75f;
 
 		public HostTopology(ConnectionConfig defaultConfig, int maxDefaultConnections)
 		{
@@ -132,10 +120,6 @@ namespace UnityEngine.Networking
 	[Serializable]
 	public class GlobalConfig
 	{
-		public uint ThreadAwakeTimeout = 1;
-		public ushort ReactorMaximumReceivedMessages = 1024;
-		public ushort ReactorMaximumSentMessages = 1024;
-		public ushort MaxPacketSize = 2000;
 	}
 
 	/// <summary>
@@ -294,11 +278,6 @@ namespace UnityEngine.Networking
 			return host.id;
 		}
 
-		public static int AddHostWithSimulator(HostTopology topology, int minTimeout, int maxTimeout, int port = 0, string ip = null)
-		{
-			return AddHost(topology, port, ip);
-		}
-
 		public static bool RemoveHost(int hostId)
 		{
 			Host host;
@@ -382,17 +361,6 @@ namespace UnityEngine.Networking
 			_SendPacket(host, conn, PKT_CONNECT, 0, null, 0, 0);
 			conn.connectTries = 1;
 			return conn.id;
-		}
-
-		public static int ConnectEndPoint(int hostId, EndPoint endPoint, int exceptionConnectionId, out byte error)
-		{
-			IPEndPoint ipEndPoint = endPoint as IPEndPoint;
-			if (ipEndPoint == null)
-			{
-				error = (byte)NetworkError.WrongOperation;
-				return 0;
-			}
-			return Connect(hostId, ipEndPoint.Address.ToString(), ipEndPoint.Port - portOffset, exceptionConnectionId, out error);
 		}
 
 		public static bool Disconnect(int hostId, int connectionId, out byte error)
@@ -716,12 +684,6 @@ namespace UnityEngine.Networking
 			return "::ffff:" + conn.endPoint.Address;
 		}
 
-		public static int GetCurrentRTT(int hostId, int connectionId, out byte error)
-		{
-			error = (byte)NetworkError.Ok;
-			return 0;
-		}
-
 		// ---------- broadcast discovery (see NetworkDiscovery: kept as files in the temp folder, loopback only) ----------
 
 		public static bool StartBroadcastDiscovery(int hostId, int broadcastPort, int key, int version, int subversion, byte[] buffer, int size, int timeout, out byte error)
@@ -740,36 +702,10 @@ namespace UnityEngine.Networking
 			NetworkDiscovery.StopBroadcasting();
 		}
 
-		public static bool IsBroadcastDiscoveryRunning()
-		{
-			return NetworkDiscovery.broadcasting;
-		}
-
 		public static void SetBroadcastCredentials(int hostId, int key, int version, int subversion, out byte error)
 		{
 			error = s_Hosts.ContainsKey(hostId) ? (byte)NetworkError.Ok : (byte)NetworkError.WrongHost;
 			if (error == (byte)NetworkError.Ok) NetworkDiscovery.SetListening(hostId, key, version, subversion);
-		}
-
-		public static void GetBroadcastConnectionInfo(int hostId, out string address, out int port, out byte error)
-		{
-			NetworkDiscovery.GetLastBroadcastInfo(hostId, out address, out port);
-			error = (byte)NetworkError.Ok;
-		}
-
-		public static void GetBroadcastConnectionMessage(int hostId, byte[] buffer, int bufferSize, out int receivedSize, out byte error)
-		{
-			NetworkDiscovery.GetLastBroadcastMessage(hostId, buffer, bufferSize, out receivedSize);
-			error = (byte)NetworkError.Ok;
-		}
-
-		internal static void QueueBroadcastEvent(int hostId)
-		{
-			Host host;
-			if (s_Hosts.TryGetValue(hostId, out host))
-			{
-				host.events.Enqueue(new TransportEvent { type = NetworkEventType.BroadcastEvent });
-			}
 		}
 	}
 }

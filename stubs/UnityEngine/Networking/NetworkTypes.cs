@@ -41,11 +41,6 @@ namespace UnityEngine.Networking.Types
 			}
 		}
 
-		public string GetByteString()
-		{
-			return Convert.ToBase64String(array);
-		}
-
 		public bool IsValid()
 		{
 			if (array == null || array.Length != NETWORK_ACCESS_TOKEN_SIZE) return false;

@@ -46,11 +46,6 @@ namespace UnityEngine.Networking
 			return m_Buffer;
 		}
 
-		internal ArraySegment<byte> AsArraySegment()
-		{
-			return new ArraySegment<byte>(m_Buffer, 0, m_Pos);
-		}
-
 		public void SeekZero()
 		{
 			m_Pos = 0;

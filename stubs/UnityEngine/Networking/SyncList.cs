@@ -188,11 +188,6 @@ namespace UnityEngine.Networking
 			SendMsg(Operation.OP_REMOVEAT, index);
 		}
 
-		public void Dirty(int index)
-		{
-			SendMsg(Operation.OP_DIRTY, index, m_Objects[index]);
-		}
-
 		public T this[int i]
 		{
 			get { return m_Objects[i]; }

@@ -40,20 +40,9 @@ namespace UnityEngine.Networking
 			s_useRandomSourceID = useRandomSourceID;
 		}
 
-		/// <summary>An id of this program instance (the process, or a random one).</summary>
-		public static SourceID GetSourceID()
-		{
-			return (SourceID)(ulong)(Environment.ProcessId + s_randomSourceComponent);
-		}
-
 		public static void SetAppID(AppID newAppID)
 		{
 			s_programAppID = newAppID;
-		}
-
-		public static AppID GetAppID()
-		{
-			return s_programAppID;
 		}
 
 		public static void SetAccessTokenForNetwork(NetworkID netId, NetworkAccessToken accessToken)

@@ -31,8 +31,6 @@ namespace UnityEngine.Networking.Match
 	public abstract class Request
 	{
 		public int version = 2;
-		public SourceID sourceId;
-		public string projectId;
 		public AppID appId;
 		public string accessTokenString;
 		public int domain;
@@ -42,8 +40,6 @@ namespace UnityEngine.Networking.Match
 	{
 		public string name;
 		public uint size;
-		public string publicAddress;
-		public string privateAddress;
 		public int eloScore;
 		public bool advertise;
 		public string password;
@@ -75,8 +71,6 @@ namespace UnityEngine.Networking.Match
 	public class MatchDirectConnectInfo
 	{
 		public NodeID nodeId;
-		public string publicAddress;
-		public string privateAddress;
 	}
 
 	public class MatchDesc
@@ -163,12 +157,8 @@ namespace UnityEngine.Networking.Match
 	public class NetworkMatch : MonoBehaviour
 	{
 		public delegate void ResponseDelegate<T>(T response);
-		public delegate void BasicResponseDelegate(bool success, string extendedInfo);
 
 		private AppID m_AppId = AppID.Invalid;
-		private Uri m_BaseUri = new Uri("https://mm.unet.unity3d.com");
-
-		public Uri baseUri { get { return m_BaseUri; } set { m_BaseUri = value; } }
 
 		internal static string folder { get { return Path.Combine(Path.GetTempPath(), "unet-standin-matches"); } }
 

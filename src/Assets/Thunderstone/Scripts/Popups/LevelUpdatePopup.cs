@@ -56,6 +56,7 @@ public class LevelUpdatePopup : BasePopup
 
 		if (_levelRankInfo != null)
 		{
+			_levelRankInfo.levelChanged -= _HandleLevelChanged;
 			_levelRankInfo.Cleanup();
 			_levelRankInfo = null;
 		}
@@ -132,6 +133,7 @@ public class LevelUpdatePopup : BasePopup
 		GameObject levelContainer = WBTools.FindChildByName(_container, "Background/LevelContainer");
 		_levelRankInfo = new LevelRankInfo(levelContainer);
 		_levelRankInfo.SetProgressInstant(Singleton<PlayerLevelManager>.instance.GetLevelWithProgress(_previousExperience));
+		_levelRankInfo.levelChanged += _HandleLevelChanged;
 	}
 
 	private void _CreateBottomMessage()
@@ -162,6 +164,15 @@ public class LevelUpdatePopup : BasePopup
 
 		PlayerLevelManager levelManager = Singleton<PlayerLevelManager>.instance;
 		_levelRankInfo.SetProgress(levelManager.GetLevelWithProgress(_previousExperience), levelManager.GetLevelWithProgress(_newExperience), _LEVEL_ANIMATION_DELAY);
+	}
+
+	// the bar passing into a higher level: a new wizard title is reached
+	private void _HandleLevelChanged(float previousLevel, float newLevel)
+	{
+		if (newLevel > previousLevel)
+		{
+			new AudioEffect(AudioName.LEVEL_UP).Start();
+		}
 	}
 
 	private NetPlayerAtStartup _FindStartup(uint netId)
