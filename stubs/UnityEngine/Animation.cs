@@ -202,8 +202,19 @@ namespace UnityEngine
         {
             foreach (string tr in transitions)
             {
-                int arrow = tr.IndexOf('>');
-                if (arrow > 0 && tr.Substring(0, arrow).Trim() == parameter) { Play(tr.Substring(arrow + 1).Trim()); return; }
+                // "From|Param>State" holds only in state From; with no State, the parameter leaves From as it is
+                string rule = tr;
+                int bar = rule.IndexOf('|');
+                if (bar > 0)
+                {
+                    if (rule.Substring(0, bar).Trim() != CurrentState) continue;
+                    rule = rule.Substring(bar + 1);
+                }
+                int arrow = rule.IndexOf('>');
+                if (arrow <= 0 || rule.Substring(0, arrow).Trim() != parameter) continue;
+                string target = rule.Substring(arrow + 1).Trim();
+                if (target.Length > 0) Play(target);
+                return;
             }
             if (states != null && Array.IndexOf(states, parameter) >= 0) Play(parameter);
         }

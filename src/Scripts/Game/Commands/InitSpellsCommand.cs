@@ -747,7 +747,7 @@ public abstract class AbstractInitSpellsCommand : AbstractCommand
 		if(_fastCasting)
 		{
 			preCastEffectList.Add(pauseEffect);
-			preCastEffectList.Add(new DependentEffect(startSfx, wizardCastEffect));
+			preCastEffectList.Add(new DependentEffect(startSfx, wizardCastEffect, true));
 		}
 		else
 		{
