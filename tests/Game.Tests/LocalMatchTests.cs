@@ -34,6 +34,7 @@ namespace Game.Tests
                 "press Return\nwait 100\nscreen\n");
 
             Assert.Contains("StateManager: state GAME_MODE_SELECT -> GAME", output);
+            Assert.Contains("LOCAL_MULTIPLAYER :: RACE_EASY :: 2", output);
             Assert.DoesNotContain("Exception", output);
             string[] screens = Screens(output);
             Assert.Equal(4, screens.Length);

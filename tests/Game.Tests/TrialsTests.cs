@@ -47,6 +47,7 @@ namespace Game.Tests
             // SR_01: a race to the finish line; nine bricks dropped in the middle reach it.
             string output = GameProcess.Run(ToLevelSelect + PastIntro + Drops(9) + "wait 200\nscreen\npress Return\nwait 300\nscreen\n", data);
 
+            Assert.Contains("SINGLEPLAYER :: LEVEL_1_1 :: STARTED", output);
             Assert.Contains("SINGLEPLAYER :: LEVEL_1_1 :: WON", output);
             Assert.Contains("MenuContainer/WinPopupMenuItem(Clone)/Label  \"Next\"", output);
             Assert.Contains("MenuContainer/WinPopupMenuItem(Clone)/Label  \"Retry\"", output);
@@ -86,6 +87,7 @@ namespace Game.Tests
 
             // The empty board before the first game shows its error text.
             Assert.Contains("UI Root/Container/Leaderboard/Errors  \"Could not connect to the online service. Please check your connection and try again.\"", output);
+            Assert.Contains("LEADERBOARD :: LB_S :: STARTED", output);
             Match ended = Regex.Match(output, "LEADERBOARD :: LB_S :: ENDED :: (\\d+)");
             Assert.True(ended.Success, "the endless game did not end");
             string score = ended.Groups[1].Value;

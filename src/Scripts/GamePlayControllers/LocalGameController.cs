@@ -21,7 +21,7 @@ public class LocalGameController : AbstractGameController
 
     public LocalGameController( string id, string gameType ) : base( id )
     {
-        this._gameType = gameType;
+        this._gameType = gameType ?? "MULTIPLAYER_LOCAL";
     }
 
     protected override void _Init()
@@ -230,9 +230,9 @@ public class LocalGameController : AbstractGameController
 
         if ( this.user != null )
         {
-            this.user.gameStats.levelType.value = this._gameType;
             this.user.gameStats.levelId.value = this._levelID;
             this.user.gameStats.worldId.value = this._worldId;
+            this.user.gameStats.levelType.value = this._gameType;
 
             if ( MonoBehaviourSingleton<UserManager>.exists && MonoBehaviourSingleton<UserManager>.instance.currentUser != null )
             {
