@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application (Unity engine): paths in the data folder, quit, platform, language.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -82,7 +83,16 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
 
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        // The machine's language (its UI culture, from LANG/LC_ALL); English where Unity names no such language.
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                SystemLanguage language;
+                string name = CultureInfo.GetCultureInfo(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName).EnglishName;
+                return Enum.TryParse(name, out language) ? language : SystemLanguage.English;
+            }
+        }
 
         public static string persistentDataPath { get { return s_DataPath; } }
 
