@@ -32,6 +32,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_Transform; } }
+        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.SceneOf(transform.root.gameObject); } }
 
         public int layer
         {

@@ -48,6 +48,20 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return s_Active; }
 
+        // A root kept across loads is in Unity's DontDestroyOnLoad scene; any other in the loaded scene of its name.
+        internal static Scene SceneOf(GameObject root)
+        {
+            if (root.m_DontDestroyOnLoad) return new Scene { m_Name = "DontDestroyOnLoad", m_Handle = -1 };
+            foreach (Scene s in s_Loaded) if (s.m_Name == root.m_SceneName) return s;
+            return s_Active;
+        }
+
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            go.m_DontDestroyOnLoad = false;
+            go.m_SceneName = scene.m_Name;
+        }
+
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Request(sceneName, mode); }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Looks up assets by resource name: the init commands register each name with its path under Resources/.
@@ -94,6 +95,7 @@ public class ResourceManager : Singleton<ResourceManager>
         }
 
         GameObject instance = _TakeFromPool(name);
+        bool reused = instance != null;
         if (instance == null)
         {
             instance = (GameObject)Object.Instantiate(prefab);
@@ -106,6 +108,10 @@ public class ResourceManager : Singleton<ResourceManager>
 
         Transform transform = instance.transform;
         transform.SetParent(parent != null ? parent.transform : null, false);
+        if (parent == null && reused && instance.scene != SceneManager.GetActiveScene())
+        {
+            SceneManager.MoveGameObjectToScene(instance, SceneManager.GetActiveScene());
+        }
         transform.localPosition = position;
         transform.localRotation = rotation.HasValue ? rotation.Value : prefab.transform.localRotation;
 
