@@ -41,6 +41,7 @@ public abstract class AbstractDataModelView<T> : AbstractDataView where T: IComp
 
     public override void Show(bool instant=false) {
         if (instant) {
+            _CleanupTransformTween();
             _transform.anchoredPosition = showPosition; 
         }
         else {
@@ -60,6 +61,7 @@ public abstract class AbstractDataModelView<T> : AbstractDataView where T: IComp
         }
         
         if (instant) {
+            _CleanupTransformTween();
             _transform.anchoredPosition = pos;
         }
         else {
