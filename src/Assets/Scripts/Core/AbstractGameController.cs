@@ -1266,8 +1266,11 @@ public abstract class AbstractGameController: StateMachineFlowController, IEffec
 
     private void _HandleCurseDeactivated(int waveNumber)
     {
-        user.gameStats.waveNumber.value = waveNumber;
-        user.gameStats.highestWaveNumber.value = Mathf.Max(waveNumber, user.gameStats.highestWaveNumber.value);
+        if(user != null)
+        {
+            user.gameStats.waveNumber.value = waveNumber;
+            user.gameStats.highestWaveNumber.value = Mathf.Max(waveNumber, user.gameStats.highestWaveNumber.value);
+        }
         _OnCurseDeactivated();
     }
 
