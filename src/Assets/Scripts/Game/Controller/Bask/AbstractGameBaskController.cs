@@ -42,6 +42,7 @@ public abstract class AbstractGameBaskController : AbstractStateController, IBac
 		if(data != null && data is BaskStateData)
 		{
 			_towerValues = (data as BaskStateData).towerValues;
+			_highestTowerValue = 0;
 			
 			foreach(float height in _towerValues)
 			{
