@@ -180,6 +180,9 @@ public class PlayerSelectComponent : ICleanup
 
   private void _HandleControllersUpdated(bool devicesDisconnected)
   {
+    _numActivePlayers = 0;
+    _numJoinedPlayers = 0;
+
     foreach (PlayerSlotComponent ps in _playerSlots)
     {
       ps.ResetSlot();
