@@ -288,11 +288,21 @@ public class PlayerSlotComponent : AbstractPlayerSlotComponent, ICleanup
   {
     if (_user != null && _user == user)
     {
+      bool wasSelected = selected;
+      bool wasJoined = joined;
       signedIn = false;
       joined = false;
       selected = false;
       _user = null;
       _UpdateView();
+      if (wasSelected)
+      {
+        _OnPlayerDeselected();
+      }
+      if (wasJoined)
+      {
+        _OnPlayerLeft();
+      }
     }
   }
 
