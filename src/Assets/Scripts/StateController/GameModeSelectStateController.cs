@@ -40,7 +40,7 @@ public class GameModeSelectStateController : AbstractMenuStateController
 		}
 		int index = (this._selectedModeIndex < this._gameSetup.gameType.worlds.Count) ? this._selectedModeIndex : 0;
 		WorldModel worldModel = this._gameSetup.gameType.worlds[index] as WorldModel;
-		GameModeModel gameModeModel = worldModel.gameModes[index] as GameModeModel;
+		GameModeModel gameModeModel = worldModel.gameModes[0] as GameModeModel;
 		this._backgroundController.SetBackgroundsFactory(gameModeModel.menuBackgroundFactory);
 		List<SelectModel> list2 = this._GetDifficultiesForWorld(worldModel);
 		if (this._modeSelectStateData != null)
