@@ -316,7 +316,7 @@ public class SteamNetworkTransportTunnel : ICleanup
         {
             byte error;
             NetworkTransport.Send(_socketId, _connectionId, channelId, messageBuffer, (int)messageSize, out error);
-            _CheckNetworkTransportError(error);
+            _CheckNetworkTransportError(error, this);
         }
         else
         {
