@@ -79,7 +79,7 @@ public class LineSpellContainer : WorldObject, IForegroundLayerInjectable, IWiza
             _collisionHandler.triggerStay += _HandleTriggerEnter;
             _collisionHandler.triggerExit += _HandleTriggerExit;
 
-            _collider.offset = new Vector2(width / 2, 0);
+            _collider.offset = new Vector2(width / 2f, 0);
             _collider.size = new Vector2(width, 1);
 
             for (int j = 0; j < width; j++)
