@@ -162,10 +162,20 @@ public class ControlsExplanationPopup : BasePopup
 
 		_continue = WBTools.FindChildByName(_container, "Continue");
 		_continue.SetActive(false);
+
+		if (profiles.Count == 0)
+		{
+			_HandleInComplete();
+		}
 	}
 
 	protected override void _Close()
 	{
+		if (_explanations.Count == 0)
+		{
+			_OnClose();
+		}
+
 		for (int e = 0; e < _explanations.Count; e++)
 		{
 		    ControlsExplanationComponent explanation = _explanations[e];
