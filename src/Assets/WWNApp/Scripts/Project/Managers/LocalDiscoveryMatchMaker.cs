@@ -52,6 +52,7 @@ public class LocalDiscoveryMatchMaker : AbstractMatchMaker, IUpdatable
             if (Time.time > _startSearchTime + _SEARCH_TIMEOUT)
             {
                 _searching = false;
+                _networkDiscovery.receiveBroadcast -= _HandleBroadcastReceived;
                 _OnNoMatchFound();
             }
         }
