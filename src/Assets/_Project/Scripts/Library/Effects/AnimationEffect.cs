@@ -33,7 +33,7 @@ public class AnimationEffect : AbstractEffect
 
 	public override AbstractEffect Clone()
 	{
-		return new AnimationEffect(_animator, _stateName, _completeEventName);
+		return new AnimationEffect(_animator, _stateName, _completeEventName, _finishEventName);
 	}
 
 	protected override void _Start()
