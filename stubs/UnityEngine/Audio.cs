@@ -18,6 +18,7 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public float time { get; set; }
+        public bool isPlaying { get { return m_Playing && !m_Paused && (loop || Engine.CurrentFrame <= m_PlayFrame); } }
 
         public void Play() { m_Playing = true; m_Paused = false; m_PlayFrame = Engine.CurrentFrame; time = 0f; }
         public void Stop() { m_Playing = false; m_Paused = false; }

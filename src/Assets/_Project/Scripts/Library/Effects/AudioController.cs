@@ -71,9 +71,9 @@ public class AudioController
 			return;
 		}
 
-		// The clip has played once it has been heard for a frame; a looping one plays until it is stopped.
+		// The clip has played once its AudioSource is no longer playing it; a looping one plays until it is stopped.
 		_framesPlayed++;
-		if (!loop && _framesPlayed >= 1)
+		if (!loop && _framesPlayed >= 1 && !_audioSource.isPlaying)
 		{
 			_Complete();
 		}
