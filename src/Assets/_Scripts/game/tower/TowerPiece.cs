@@ -23,10 +23,7 @@ public class TowerPiece : TowerPart
     {
         base.Update();
 
-        if (_cachedTop < 0 || _cachedWidth < 0)
-        {
-            _UpdateBounds();
-        }
+        _UpdateBounds();
     }
 
     private void _UpdateBounds()
