@@ -85,7 +85,10 @@ public class FinishLineLayer : BackgroundLayer, IGameModelInjectable
         foreach(GameObject child in children)
         {
             float delay = (Mathf.Abs(child.transform.position.x - _winningPlayerPos.value) / totalDistance) * _FADE_TIME;
-            DoTweenUtil.AddTween(this, child.GetComponent<SpriteRenderer>().DOFade(0.0f, delay).SetEase(Ease.InExpo));
+            SpriteRenderer spriteRend = child.GetComponent<SpriteRenderer>();
+            if (spriteRend == null)
+                continue;
+            DoTweenUtil.AddTween(this, spriteRend.DOFade(0.0f, delay).SetEase(Ease.InExpo));
         }
     }
 
