@@ -85,6 +85,7 @@ public class GameStats
 				medalCount.value = 0;
 				health.value = Settings.game.maxHealth;
 				maxIvyBricksConnected.value = 0;
+				bubblesStabilized.value = 0;
 				spellsPickedUp.value = 0;
 				timeLeft.value = 0f;
 				sessionCreated.value = false;
