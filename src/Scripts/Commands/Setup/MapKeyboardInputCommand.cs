@@ -63,7 +63,7 @@ public class MapKeyboardInputCommand : AbstractCommand
 
             _MapKeyCodeToAction(KeyCode.Tab, "OPEN_STORE"),
 
-            _MapKeyCodeToAction(KeyCode.K, "INVITE"),
+            _MapKeyCodeToAction(KeyCode.C, "INVITE"),
 
 
             _MapKeyCodeToAction(KeyCode.Space, "ANY_BUTTON"),
