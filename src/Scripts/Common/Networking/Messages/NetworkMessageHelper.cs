@@ -87,11 +87,11 @@ public class NetworkMessageHelper<T> : ICleanup where T : MessageBase, new()
     {
         if (originatingConnection != null && !_sendToOriginatingConection)
         {
-            foreach (NetworkClient networkClient in NetworkClient.allClients)
+            foreach (NetworkConnection connection in NetworkServer.connections)
             {
-                if (originatingConnection.connectionId != networkClient.connection.connectionId)
+                if (connection != null && connection.connectionId != originatingConnection.connectionId)
                 {
-                    NetworkServer.SendToClient(networkClient.connection.connectionId, _msgType, msg);
+                    NetworkServer.SendToClient(connection.connectionId, _msgType, msg);
                 }
             }
         }
