@@ -213,7 +213,7 @@ public class UnityMatchMaker : AbstractMatchMaker
                     }
                 }
 
-                _ListMatches(_lastStartPageNumber + _NUMBER_OF_MATCHES_PER_LISTING, _NUMBER_OF_MATCHES_PER_LISTING, string.Empty);
+                _ListMatches(_lastStartPageNumber + 1, _NUMBER_OF_MATCHES_PER_LISTING, string.Empty);
             }
             else
             {
@@ -224,6 +224,7 @@ public class UnityMatchMaker : AbstractMatchMaker
         else
         {
             Debug.LogError("Listing of matches failed:\n" + listMatchResponse.extendedInfo);
+            _searching = false;
             _OnError();
         }
     }

@@ -463,7 +463,7 @@ namespace UnityEngine.Networking.Match
 					all.Add(m);
 				}
 			}
-			int start = Math.Max(0, startPageNumber);
+			int start = Math.Max(0, startPageNumber) * Math.Max(1, resultPageSize);
 			for (int i = start; i < all.Count && i < start + Math.Max(1, resultPageSize); i++)
 			{
 				MatchRecord m = all[i];
