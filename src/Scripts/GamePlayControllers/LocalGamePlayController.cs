@@ -293,6 +293,7 @@ public class LocalGamePlayController : AbstractGamePlayController, IBrickPickerI
     public void RemoveCurrentBrick()
     {
         this._CleanupCurrentBrick( true );
+        this._currentBrick = null;
     }
 
     public bool HasCurrentBrick()
