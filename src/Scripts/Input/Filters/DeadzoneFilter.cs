@@ -18,7 +18,7 @@ public class DeadzoneFilter : AbstractFilter{
 
     }
     public void AddDeadzone(string inputId, float threshold){
-        AddDeadzone(inputId, threshold, threshold);
+        AddDeadzone(inputId, threshold, -threshold);
     }
     public void AddDeadzone(string inputId, float positiveThreshold, float negativeThreshold){
         if(!_deadzones.ContainsKey(inputId)){
