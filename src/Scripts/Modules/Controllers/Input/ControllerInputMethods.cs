@@ -81,6 +81,9 @@ public class InControlInputMethod : AbstractInputMethod {
               case (int)AxisInputControlType.DPadY:
                 control = inputDevice.DPadY;
                 break;
+              default:
+                control = null;
+                break;
             }
           }
 
