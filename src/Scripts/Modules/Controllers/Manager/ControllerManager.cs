@@ -42,7 +42,7 @@ public class ControllerManager : MonoBehaviourSingleton<ControllerManager> {
 
   public float lastUpdateTime { get; private set; }
 
-  public ControllerManager() {
+  private void Awake() {
     if(Settings.debug.debugControllers) {
       gameObject.AddComponent<ControllerDebugger>();
     }
