@@ -7,6 +7,7 @@ public class NetworkGameDataModelBoolSyncer : AbstractNetworkGameDataModelSyncer
 {
 	// Statics
 	private static NetworkMessageHelper<PlayerDataModelBoolMessage> _internalMessageHelper;
+	private static int _syncerCount;
 	protected static NetworkMessageHelper<PlayerDataModelBoolMessage> _messageHelper { get { return _GetMessageHelper(); } }
 	
 	// Private Variables
@@ -15,6 +16,7 @@ public class NetworkGameDataModelBoolSyncer : AbstractNetworkGameDataModelSyncer
 	// Constructor
 	public NetworkGameDataModelBoolSyncer(NetPlayer player, string dataModelType, DataModelBool dataModel) : base(player, dataModelType, dataModel)
 	{
+		_syncerCount++;
 		if (player.isLocalPlayer) {
 			_dataModelBool.valueChanged += _HandleValueChanged;
 		} else {
@@ -30,8 +32,11 @@ public class NetworkGameDataModelBoolSyncer : AbstractNetworkGameDataModelSyncer
 		
 		if (_messageHelper != null) {
 			_messageHelper.receiveMessage -= _HandleReceiveMessage;
-			_messageHelper.Cleanup();
-			_internalMessageHelper = null;
+			if (--_syncerCount <= 0) {
+				_syncerCount = 0;
+				_messageHelper.Cleanup();
+				_internalMessageHelper = null;
+			}
 		}
 		
 		base.Cleanup();
