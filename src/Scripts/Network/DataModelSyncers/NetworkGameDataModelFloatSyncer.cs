@@ -8,6 +8,7 @@ public class NetworkGameDataModelFloatSyncer : AbstractNetworkGameDataModelSynce
 {
 	// Statics
 	private static NetworkMessageHelper<PlayerDataModelFloatMessage> _internalMessageHelper;
+	private static int _syncerCount;
 	protected static NetworkMessageHelper<PlayerDataModelFloatMessage> _messageHelper { get { return _GetMessageHelper(); } }
 	
 	// Private Variables
@@ -18,6 +19,7 @@ public class NetworkGameDataModelFloatSyncer : AbstractNetworkGameDataModelSynce
 	// Constructor
 	public NetworkGameDataModelFloatSyncer(NetPlayer player, string dataModelType, DataModelFloat dataModel, float sendThreshold = -1) : base(player, dataModelType, dataModel)
 	{
+		_syncerCount++;
 		if (player.isLocalPlayer) {
 			_dataModelFloat.valueChanged += _HandleValueChanged;
 			_sendThreshold = sendThreshold;
@@ -34,8 +36,11 @@ public class NetworkGameDataModelFloatSyncer : AbstractNetworkGameDataModelSynce
 		
 		if (_messageHelper != null) {
 			_messageHelper.receiveMessage -= _HandleReceiveMessage;
-			_messageHelper.Cleanup();
-			_internalMessageHelper = null;
+			if (--_syncerCount <= 0) {
+				_syncerCount = 0;
+				_messageHelper.Cleanup();
+				_internalMessageHelper = null;
+			}
 		}
 		
 		base.Cleanup();
