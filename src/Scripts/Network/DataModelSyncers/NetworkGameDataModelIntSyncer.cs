@@ -7,6 +7,7 @@ public class NetworkGameDataModelIntSyncer : AbstractNetworkGameDataModelSyncer
 {
 	// Statics
 	private static NetworkMessageHelper<PlayerDataModelIntMessage> _internalMessageHelper;
+	private static int _syncerCount;
 	protected static NetworkMessageHelper<PlayerDataModelIntMessage> _messageHelper { get { return _GetMessageHelper(); } }
 	
 	// Private Variables
@@ -15,6 +16,7 @@ public class NetworkGameDataModelIntSyncer : AbstractNetworkGameDataModelSyncer
 	// Constructor
 	public NetworkGameDataModelIntSyncer(NetPlayer player, string dataModelType, DataModelInt dataModel) : base(player, dataModelType, dataModel)
 	{
+		_syncerCount++;
 		if (player.isLocalPlayer) {
 			_dataModelInt.valueChanged += _HandleValueChanged;
 		} else {
@@ -30,8 +32,11 @@ public class NetworkGameDataModelIntSyncer : AbstractNetworkGameDataModelSyncer
 		
 		if (_messageHelper != null) {
 			_messageHelper.receiveMessage -= _HandleReceiveMessage;
-			_messageHelper.Cleanup();
-			_internalMessageHelper = null;
+			if (--_syncerCount <= 0) {
+				_syncerCount = 0;
+				_messageHelper.Cleanup();
+				_internalMessageHelper = null;
+			}
 		}
 		
 		base.Cleanup();
