@@ -7,6 +7,7 @@ public class NetworkGameDataModelStringSyncer : AbstractNetworkGameDataModelSync
 {
 	// Statics
 	private static NetworkMessageHelper<PlayerDataModelStringMessage> _internalMessageHelper;
+	private static int _syncerCount;
 	protected static NetworkMessageHelper<PlayerDataModelStringMessage> _messageHelper { get { return _GetMessageHelper(); } }
 	
 	// Private Variables
@@ -15,6 +16,7 @@ public class NetworkGameDataModelStringSyncer : AbstractNetworkGameDataModelSync
 	// Constructor
 	public NetworkGameDataModelStringSyncer(NetPlayer player, string dataModelType, DataModelString dataModel) : base(player, dataModelType, dataModel)
 	{
+		_syncerCount++;
 		if (player.isLocalPlayer) {
 			_dataModelString.valueChanged += _HandleValueChanged;
 		} else {
@@ -30,8 +32,11 @@ public class NetworkGameDataModelStringSyncer : AbstractNetworkGameDataModelSync
 		
 		if (_messageHelper != null) {
 			_messageHelper.receiveMessage -= _HandleReceiveMessage;
-			_messageHelper.Cleanup();
-			_internalMessageHelper = null;
+			if (--_syncerCount <= 0) {
+				_syncerCount = 0;
+				_messageHelper.Cleanup();
+				_internalMessageHelper = null;
+			}
 		}
 		
 		base.Cleanup();
