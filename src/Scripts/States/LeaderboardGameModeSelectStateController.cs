@@ -215,7 +215,6 @@ public class LeaderboardGameModeSelectStateController : AbstractMenuStateControl
                 if (entries.Length == 0)
                 {
                     _errorField.text = LanguageManager.Gets("POPUP_CONNECTION_PROBLEM_MESSAGE");
-                    _notLoggedIn = true;
                     return;
                 }
 
