@@ -27,16 +27,16 @@ public class SurvivalBackground : AbstractBackground, IGamePlayControllerInjecta
     private Tween _curseModeTween;
     private float _tweenProgress;
 
-    private Color _currentGradientTopColour;
-    private Color _currentGradientBottomColour;
-    private Color _currentGradientOverlayColour;
+    private Color _currentGradientTopColour = new Color(0.2f, 0.1176471f, 0.4039216f);
+    private Color _currentGradientBottomColour = new Color(0.3568628f, 0.3254902f, 0.6784314f);
+    private Color _currentGradientOverlayColour = new Color(0.3568628f, 0.2352941f, 0.6862745f);
 
-    private Color _currentBackgroundCloudColour;
-    private Color _currentCloudColour;
-    private Color _currentIslandsColour;
+    private Color _currentBackgroundCloudColour = new Color(0.3490196f, 0.3137255f, 0.6627451f);
+    private Color _currentCloudColour = Color.white;
+    private Color _currentIslandsColour = Color.white;
 
-    private float _currentMistSpeed;
-    private float _currentCloudSpeed;
+    private float _currentMistSpeed = 1f;
+    private float _currentCloudSpeed = 1f;
 
     private List<MistLayer> _mistLayers = new List<MistLayer>();
     private List<CloudLayer>  _foregroundCloudLayers = new List<CloudLayer>();
