@@ -17,6 +17,7 @@ public class AbstractCompareCondition : AbstractCondition {
 				s = Status.SUCCESS;
 			} else if(_valueDirection == ValueDirection.ASCENDING  && _comparisonType == ComparisonType.LESS_THAN
 			|| _valueDirection == ValueDirection.DESCENDING && _comparisonType == ComparisonType.GREATER_THAN
+			|| _valueDirection == ValueDirection.FREE && (_comparisonType == ComparisonType.LESS_THAN || _comparisonType == ComparisonType.GREATER_THAN)
 			|| _comparisonType == ComparisonType.NOT_EQUAL
 			) {
 				s = Status.FAILED;
