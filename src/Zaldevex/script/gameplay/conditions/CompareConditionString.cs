@@ -23,7 +23,10 @@ public class CompareConditionString : AbstractCompareCondition
 
     protected override float _GetProgress()
     {
-        return Convert.ToSingle(_model.value) / Convert.ToSingle(_targetValue);
+        float modelNumber, targetNumber;
+        if (!float.TryParse(_model.value, out modelNumber) || !float.TryParse(_targetValue, out targetNumber))
+            return _model.value == _targetValue ? 1f : 0f;
+        return modelNumber / targetNumber;
     }
 
     public override void ForceUpdate()
