@@ -40,7 +40,7 @@ public class DelayedModifier : AbstractBrickModifier
 
 	public override AbstractBrickModifier Clone()
 	{
-		return new DelayedModifier(_modifier, _delay);
+		return new DelayedModifier(_modifier.Clone(), _delay);
 	}
 
 	private void _HandleDelayComplete(Timer timer)
