@@ -69,7 +69,8 @@ public class WizardHealthView : AbstractDataModelView<int>, IInjectable, IUserIn
 
 		_instantUpdate = instantUpdate;
 
-		lastUpdatedHeart = _hearts[_hearts.Count - 1];
+		if( _hearts.Count > 0 )
+			lastUpdatedHeart = _hearts[_hearts.Count - 1];
 		_dataModel.valueChanged += _HandleValueChanged;
 
 		_firstViewUpdate = true;
