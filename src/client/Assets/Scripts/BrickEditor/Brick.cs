@@ -245,7 +245,7 @@ public class Brick : TowerPart {
         }
 
         if(_allowStabilize && physical && _hasRigidBody){
-            if(_rigidBody.velocity.x < _STABLE_VELOCITY && _rigidBody.velocity.y < _STABLE_VELOCITY){
+            if(Mathf.Abs(_rigidBody.velocity.x) < _STABLE_VELOCITY && Mathf.Abs(_rigidBody.velocity.y) < _STABLE_VELOCITY){
                 _stableTimer += Time.deltaTime;
 
                 if(_stableTimer >= _STABLE_TIME){
@@ -555,6 +555,7 @@ public class Brick : TowerPart {
         WBTools.SetLayerRecursively(childGameObject, layer);
 
         _children[brickChildStruct.resourceName] = childGameObject;
+        _cachedBrickChildStructs.RemoveAll(s => s.resourceName == brickChildStruct.resourceName);
         _cachedBrickChildStructs.Add(brickChildStruct);
         if(brickChildStruct.setMaterial){
             var material  = _graphic.GetComponent<Renderer>().material;
@@ -573,6 +574,7 @@ public class Brick : TowerPart {
             var childGameObject = _children[resourceName];
             GameObject.Destroy(childGameObject);
             _children.Remove(resourceName);
+            _cachedBrickChildStructs.RemoveAll(s => s.resourceName == resourceName);
         }
         _OnRemoveChild(resourceName);
     }
