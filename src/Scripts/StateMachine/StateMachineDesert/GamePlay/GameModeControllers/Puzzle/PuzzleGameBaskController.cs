@@ -66,6 +66,7 @@ public class PuzzleGameBaskController : AbstractGameBaskController, IGameControl
 
 		_winningControllerIds = _baskStateData.winningControllerIds;
 
+		_highestScore = 0;
 		foreach (float towerValue in _baskStateData.towerValues) {
 			_highestScore = Mathf.Max (_highestScore, towerValue);
 		}
