@@ -41,6 +41,21 @@ namespace Game.Tests
             Assert.True(bask.defaultWin);
         }
 
+        // NetworkTransformSyncer packs a brick's x (7 bits from -40) and then its y (10 bits from -20) into one value and
+        // unpacks them last in, first out: an x beyond its range is clamped to it and leaves the y alone.
+        [Fact]
+        public void ABrickPositionOutOfRangeIsClampedWithoutSpoilingTheNextField()
+        {
+            var x = new FloatBitConverter(7, 9, -40);
+            var y = new FloatBitConverter(10, 9, -20);
+            ulong bits;
+            int count;
+            x.ConvertToBits(100f, 0, out bits, 0, out count);
+            y.ConvertToBits(5f, bits, out bits, count, out count);
+            Assert.Equal(5f, y.ConvertToFloat(bits, out bits, count, out count));
+            Assert.Equal(87f, x.ConvertToFloat(bits, out bits, count, out count));
+        }
+
         // Frames the message as a connection sends it ([size][type][payload]) and reads it back as a receiver does.
         private static T RoundTrip<T>(short msgType, T msg) where T : MessageBase, new()
         {
@@ -78,6 +93,19 @@ namespace Game.Tests
             Assert.Contains("ELO 1000000 +/- 500", output);
             Assert.Contains("ELO 1000000 (any)", output);
             Assert.True(Regex.Matches(output, "created lobby").Count >= 2);
+        }
+
+        [Fact]
+        public void PlayWithFriendsOpensTheInviteDialogAndTheKeyThePromptShowsOpensItAgain()
+        {
+            // main menu -> Online Battle -> Play with friends -> wizard -> the first mode -> a lobby of one's own
+            string output = GameProcess.Run("wait 120\npress Return\nwait 120\npress RightArrow\nwait 10\npress Return\nwait 120\n" +
+                                            "press Return\nwait 60\npress DownArrow\nwait 10\npress Return\nwait 120\npress Return\nwait 120\n" +
+                                            "press Return\nwait 300\nscreen\npress C\nwait 10\n", null, OwnSteam());
+
+            // the dialog opens when the lobby is made, then again for C, the key that the prompt shows
+            Assert.Contains("MenuItemYellow(Clone)/Label  \"<sprite=9> Invite a friend\"", output);
+            Assert.Equal(2, Regex.Matches(output, "not shown: invite dialog for lobby").Count);
         }
 
         // Two games on this machine, each with its own data folder, meet through the Steam stand-in: the host joins
