@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 9: the demo start, the debug auto-build mode, controllers attaching and detaching.
+    // The demo start, the debug auto-build mode, controllers attaching and detaching.
     public class ControllerTests
     {
         private const string ToMainMenu = "wait 120\npress Return\nwait 120\n";

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 5: local multiplayer from the program's start, the keyboard and one pad as the two players: a match of
+    // Local multiplayer from the program's start, the keyboard and one pad as the two players: a match of
     // each mode played to its end, the end popup's choices, the pause menu.
     public class LocalMatchTests
     {

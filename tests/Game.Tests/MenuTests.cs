@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 4: the main menu and its items, the settings screen.
+    // The main menu and its items, the settings screen.
     public class MenuTests
     {
         private const string ToMainMenu = "wait 120\npress Return\nwait 120\n";

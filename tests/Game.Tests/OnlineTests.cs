@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 8: online messages, lobby and match making, the match result.
+    // Online messages, lobby and match making, the match result.
     public class OnlineTests
     {
         // main menu -> Online Battle -> wizard -> JOIN -> mode select: Race, difficulty Normal -> lobby

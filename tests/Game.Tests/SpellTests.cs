@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 7: spells cast in a local match (through the keys a player presses), the enemy wizard's scripted curses in a
+    // Spells cast in a local match (through the keys a player presses), the enemy wizard's scripted curses in a
     // single-player level, and the effect triggers.
     public class SpellTests
     {

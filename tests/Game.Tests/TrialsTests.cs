@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 6: single player trials (level select, a level against the enemy wizard, the end popup) and the endless survival.
+    // Single player trials (level select, a level against the enemy wizard, the end popup) and the endless survival.
     public class TrialsTests
     {
         // Title, main menu, Single Player, the first wizard, Trials: the level select of the trials.

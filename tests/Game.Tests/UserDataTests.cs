@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Issue 3: users, save data, player stats and level, achievements, DLC, leaderboards.
+    // Users, save data, player stats and level, achievements, DLC, leaderboards.
     public class UserDataTests
     {
         private const string ToHub = "wait 120\npress Return\nwait 120\npress DownArrow\nwait 5\npress Return\nwait 120\n";
