@@ -78,11 +78,16 @@ namespace Game.Tests
             throw new MissingFieldException(owner.GetType().Name, name);
         }
 
-        private static AbstractGameController GameOf(string id)
+        private static IEnumerable<AbstractGameController> Games()
         {
             var states = (IDictionary)Field(Singleton<StateManager>.instance, "_stateControllers");
             var controllers = (IDictionary)Field(Field(states["GAME"], "_gameTypeController"), "_gameControllers");
-            return controllers.Values.Cast<AbstractGameController>().Single(controller => controller.id == id);
+            return controllers.Values.Cast<AbstractGameController>();
+        }
+
+        private static AbstractGameController GameOf(string id)
+        {
+            return Games().Single(controller => controller.id == id);
         }
 
         private static Tower TowerOf(string id)
@@ -261,6 +266,12 @@ namespace Game.Tests
                 IsolatedGame.Frames(1);
             }
             Assert.Contains(cursed, tower.towerParts);
+
+            // the cast's effects have all run to their end: none is left running, the sound that waits on another too
+            foreach (AbstractGameController controller in Games())
+            {
+                Assert.DoesNotContain((List<AbstractEffect>)Field(Field(controller, "_spellEffectRunner"), "_runningEffects"), effect => effect is DependentEffect);
+            }
         }
 
         [Fact]

@@ -202,7 +202,10 @@ public class OnlinePlayerSlotComponent : ICleanup, IUpdatable
                     _playerWaitingObject.SetActive(false);
                 }
 
-                _wizardAnimator.Play("MoveIn");
+                if (_wizardAnimator != null)
+                {
+                    _wizardAnimator.Play("MoveIn");
+                }
             }
             else
             {

@@ -63,6 +63,7 @@ public class DependentEffect : CompoundAndEffect, IDependentEffect
         if (dependeeEffects.Count == 0 && _started)
         {
             _baseEffect.complete += _HandleEffectComplete;
+            _baseEffect.finish += _HandleEffectFinish;
             _baseEffect.Start();
         }
     }

@@ -992,7 +992,7 @@ public abstract class AbstractGameController: StateMachineFlowController, IEffec
         WorldObject[] worldObjects = _worldObjects.ToArray();
         foreach (WorldObject worldObject in worldObjects)
         {
-            worldObject.FixedUpdate();
+            worldObject.Update();
         }
 
         if(_brickEffectContainer != null)

@@ -21,6 +21,7 @@ public class DeadzoneFilter : AbstractFilter{
         AddDeadzone(inputId, threshold, -threshold);
     }
     public void AddDeadzone(string inputId, float positiveThreshold, float negativeThreshold){
+        if(!_initialized) Init();
         if(!_deadzones.ContainsKey(inputId)){
             DeadzoneData deadzoneData;
             deadzoneData.positiveThreshold = positiveThreshold;

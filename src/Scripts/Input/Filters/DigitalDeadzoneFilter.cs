@@ -34,6 +34,7 @@ public class DigitalDeadZoneFilter : AbstractFilter{
         AddDeadzone(inputId, thresholdOn, thresholdOff, -thresholdOn, -thresholdOff);
     }
     public void AddDeadzone(string inputId, float positiveThresholdOn, float positiveThresholdOff, float negativeThresholdOn, float negativeThresholdOff){
+        if(!_initialized) Init();
         if(!_deadzones.ContainsKey(inputId)){
             DeadzoneData deadzoneData;
             deadzoneData.positiveThresholdOn = positiveThresholdOn;
